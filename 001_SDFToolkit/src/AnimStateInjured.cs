@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// No callbacks are overridden, so this state triggers nothing.
+/// </summary>
+public class AnimStateInjured : StateMachineBehaviour {
+}

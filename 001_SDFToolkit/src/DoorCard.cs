@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Behaviour comes entirely from WorldItem.
+/// </summary>
+public class DoorCard : WorldItem
+{
+
+}

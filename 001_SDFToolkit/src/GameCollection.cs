@@ -1,0 +1,70 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Static list of collected items. The static constructor runs Load on first access, and the path
+/// is built once and cached.
+/// </summary>
+public class GameCollection
+{
+    public const string GameCollectioName = "GameCollection";
+    public const string GameCollectionExtension = ".clc";
+	private static string savePath;
+	private static List<CollectionType> collectList;
+
+	public static string SavePath
+	{
+		get
+		{
+			if (savePath == null)
+			{
+				savePath = Path.Combine(Application.persistentDataPath, $"{GameCollectioName}{GameCollectionExtension}");
+			}
+			return savePath;
+		}
+	}
+
+	public static List<CollectionType> Collections => collectList;
+
+    static GameCollection()
+    {
+        collectList = new List<CollectionType>();
+        Load();
+    }
+
+	private static void Load()
+	{
+		Debug.Log($"load game collection");
+		// With no file present, it initialises and writes a fresh one.
+		if (!File.Exists(SavePath))
+		{
+			Init();
+			SaveToDisk();
+			return;
+		}
+	}
+
+	private static void Init()
+	{
+	}
+
+	public static void SaveToDisk()
+	{
+		List<string> saveList = new List<string>();
+		saveList.Add("GAME_COLLECTION");
+		foreach (var collect in collectList)
+		{
+			saveList.Add($"{collect.ToString()}");
+		}
+	}
+
+	/// <summary>
+	/// AddOnce keeps the entry from being listed twice; every collect then calls SaveToDisk.
+	/// </summary>
+	public static void Collect(CollectionType type)
+	{
+		collectList.AddOnce(type);
+		SaveToDisk();
+	}
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class Npc1AnimStateBrain : StateMachineBehaviour
+{
+    Npc1 npc1;
+
+    /// <summary>
+    /// Caches the Npc1 on first exit; the parent lookup must find one or the call below fails.
+    /// </summary>
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        if (npc1 == null)
+        {
+            npc1 = animator.GetComponentInParent<Npc1>();
+        }
+
+        npc1.GetBrainFinished();
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class SaveMachine_AnimStateSave : StateMachineBehaviour
+{
+    SaveMachine saveMachine;
+
+    public override void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
+    {
+        if (!saveMachine)
+        {
+            saveMachine = animator.GetComponentInParent<SaveMachine>();
+        }
+
+        // The animator must sit under a SaveMachine.
+        saveMachine.SaveFinish();
+    }
+}
