@@ -46,7 +46,7 @@ public class ClearSaveAskPage : UIPage
 			}
 
 			GameAudio.Instance.Play("button");
-			Close(useSound: true);
+			Close();
 		});
 	}
 }

@@ -113,7 +113,7 @@ public class DialogPage : UIPage
 
     void UpdateBlock(Sprite sprite)
     {
-        if (dialogger is { type: IDialogger.DialogType.Dialog } or { type: IDialogger.DialogType.Pc } or { type: IDialogger.DialogType.Radio })
+        if (dialogger is { type: IDialogger.DialogType.Npc } or { type: IDialogger.DialogType.Pc } or { type: IDialogger.DialogType.Radio })
         {
             characterIconImage.enabled = true;
             characterIconImage.sprite = sprite;

@@ -154,7 +154,7 @@ public class GameUI : MonoBehaviour
             GameState.Set(GameState.Option);
         }
         else {
-            currentPage.Close(finishCallback: null, immediatly: false);
+            currentPage.Close(finishCallback: null, removeRecord: false);
         }
 
         history.AddOnce(page);
@@ -185,7 +185,7 @@ public class GameUI : MonoBehaviour
         openedPages.Clear();
 
         foreach(UIPage p in pages) {
-            p.Close(immediatly: false);
+            p.Close();
         }
 
         ShowTransparentBG(false);

@@ -31,7 +31,7 @@ public class ItemDisplayPage : UIPage
             {
                 nextClosableTime = -1;
 
-                Close(onFinish: () =>
+                Close(finishCallback: () =>
                 {
                     // The head of the queue is the item just shown, so it is removed only after
                     // the close finishes and the next entry is peeked rather than dequeued.

@@ -57,7 +57,7 @@ public class LevelSelectPage : UIPage
     /// </summary>
     public override DG.Tweening.Tween Close(float time = -1, System.Action finishCallback = null, bool removeRecord = true)
     {
-        return base.Close(time, onFinish: () =>
+        return base.Close(time, finishCallback: () =>
         {
             // The player can be absent, for example while scenes are switching.
             if (Engine.player != null)

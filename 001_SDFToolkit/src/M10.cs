@@ -157,7 +157,7 @@ public class M10 : UtilMonster, IMapDataSaver {
 
         // Saving calls Save below, which sets Finished and keeps the reward from being granted
         // again.
-        Saves.Instance.Save(this, saveToDisk: true);
+        Saves.Instance.Save(this, writeToDisk: true);
     }
 
     public void Save(Saves save, ref MapData mapData) {

@@ -8,6 +8,11 @@ using UnityEngine;
 public class M4 : MonsterBase {
     [SerializeField] private BoxCollider2D checkCollider = default!;
 
+    /// <summary>
+    /// Where the camera looks during the execute, 1.5 units above the monster.
+    /// </summary>
+    private Vector2 focusPos => transform.position + Vector3.up * 1.5f;
+
     void OnTriggerEnter2D(Collider2D other) {
         // Only objects tagged Player set off the execution.
         if (!other.CompareTag("Player")) {

@@ -103,7 +103,7 @@ public class MessagePage : UIPage
         LoadData(dialog, holder, trigger);
         ResizeBlock();
         // The first sentence starts only after the open tween finishes.
-        Open(onFinish: TryGoNextSentence, runEvent: false);
+        Open(finishCallback: TryGoNextSentence);
     }
 
     private void LoadData(DialogSO dialog, IDialogger holder = null, WorldTrigger trigger = null)

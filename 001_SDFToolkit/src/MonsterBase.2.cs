@@ -14,6 +14,8 @@ public abstract partial class MonsterBase : Entity
 
     protected SkeletonMecanim sm;
 
+    [SerializeField] protected MeshRenderer visualRnder;
+
     public MonsterSO so;
 
     #region Flags

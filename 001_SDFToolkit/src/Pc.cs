@@ -9,7 +9,7 @@ public class Pc : WorldTrigger, IDialogger {
 
     public IDialogger.DialogType type => IDialogger.DialogType.Pc;
 
-    public (Sprite icon, DialogSO sentenceGroup) GetDialogContent() {
+    public (Sprite, DialogSO) GetDialogContent() {
         return (icon: pcIcon, sentenceGroup: dialog);
     }
 

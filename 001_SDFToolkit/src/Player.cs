@@ -239,6 +239,12 @@ public class Player : MonoBehaviour, IMapDataSaver
     private bool autoReload = true;
 
     public LayerMask hitLayer;
+
+    /// <summary>
+    /// Masks of the player's own layer and of the terrain, for monsters looking for the player.
+    /// </summary>
+    public static int PlayerLayer => LayerMask.GetMask("Player");
+    public static int TerrainLayer => LayerMask.GetMask("Terrain");
     [SerializeField]
     private BoxCollider2D hitCollider;      //命中碰撞盒
 
@@ -564,7 +570,7 @@ public class Player : MonoBehaviour, IMapDataSaver
         if (percent <= 0.25f && beforePercent > 0.25f)
             audioLibrary.Play("heartbeat");
 
-        ui.UpdatePlayerInfoPanel(hp: percent);     //更新UI
+        ui.UpdatePlayerInfoPanel(hpPercent: percent);     //更新UI
     }
 
     /// <summary>
@@ -635,7 +641,7 @@ public class Player : MonoBehaviour, IMapDataSaver
             energy = -playerSetting.energyStartUpTime;
 
         ui
-            .UpdatePlayerInfoPanel(energy: energy);
+            .UpdatePlayerInfoPanel(energyPercent: energy);
     }
 
     /// <summary>
@@ -645,7 +651,7 @@ public class Player : MonoBehaviour, IMapDataSaver
     private void RecoverHp(float amount)
     {
         hp = Mathf.Min(hp + amount, playerSetting.maxHp);
-        ui.UpdatePlayerInfoPanel(hp: Mathf.Clamp01(hp / playerSetting.maxHp));
+        ui.UpdatePlayerInfoPanel(hpPercent: Mathf.Clamp01(hp / playerSetting.maxHp));
     }
 
     /// <summary>
@@ -1275,7 +1281,7 @@ public class Player : MonoBehaviour, IMapDataSaver
 
     private void OnSceneLoaded(SceneGroupSO sceneGroup)
     {
-        if (sceneGroup.sceneIndex == SceneIndex.Main)
+        if (sceneGroup.sceneIndex == SceneIndex.MainMenu)
             Debug.LogError("Load Main - player");
 
         if (sceneGroup.sceneIndex == SceneIndex.Home)     //基地场景
@@ -1610,7 +1616,7 @@ public class Player : MonoBehaviour, IMapDataSaver
 
             // Each slot key is ignored when the current weapon is already of that slot's level,
             // and also when no weapon is held.
-            if (Input.GetKeyDown(PAKeys.keyWeapon0) && currentWeapon != null && currentWeapon.so.weaponLevel != GunSO.WeaponLevel.SubPrimary)
+            if (Input.GetKeyDown(PAKeys.keyWeapon0) && currentWeapon != null && currentWeapon.so.weaponLevel != GunSO.WeaponLevel.Seconary)
             {
                 SwitchWeapon(0);
             }

@@ -3,8 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 角色基础设定数值的ScriptableObject
 /// </summary>
-[CreateAssetMenu(fileName = "New Player Setting", menuName = "SO/Player Setting", order = 0)]
-public class PlayerSettingSO : ScriptableObject
+public partial class PlayerSettingSO : ScriptableObject
 {
     /// <summary>
     /// 完全恢复活力，不受弱化的时间

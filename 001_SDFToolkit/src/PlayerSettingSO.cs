@@ -1,7 +1,7 @@
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "RRR Assets/Player Setting")]
-public class PlayerSettingSO : ScriptableObject
+public partial class PlayerSettingSO : ScriptableObject
 {
 	[Header("移动")]
 	public float combatRunSpeed = 3f;
@@ -26,11 +26,6 @@ public class PlayerSettingSO : ScriptableObject
 	public int rollBufferFrameCount = 10;
 
 	[Header("数值")]
-	public float maxHp;
-	public float energyFullTime;
-	public float bodyFluidFullTime;
-	public float energyStartUpTime;
-	public float combatDamage;
 	public int maxCloseCombatTime;
 
 	[Space(10f)]

@@ -98,7 +98,7 @@ public class PlayerUI : MonoBehaviour
             return;
         }
 
-        if (playerType == Player.PlayerType.Normal)
+        if (playerType == Player.PlayerType.Combat)
         {
             playerStateInfoTrans.gameObject.SetActive(true);
             weaponMarksTrans.gameObject.SetActive(true);

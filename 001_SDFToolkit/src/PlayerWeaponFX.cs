@@ -1,5 +1,6 @@
 using System;
 using Spine;
+using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Pool;
 using Object = UnityEngine.Object;

@@ -55,7 +55,7 @@ public class TransportMachine_Level : Machine, IMapDataSaver
             return;
         }
 
-        if (state == State.Off)
+        if (state == State.Sleep)
         {
             audioLibrary.Play("charge");
 

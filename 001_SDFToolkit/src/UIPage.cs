@@ -61,7 +61,7 @@ public abstract class UIPage : MonoBehaviour
 
         if (openBG)
         {
-            ui.ShowTransparentBG();
+            ui.ShowTransparentBG(true);
         }
 
         // Duration scales with the alpha still to cover: default 0.2 s from alpha 0.5 gives 0.1 s.

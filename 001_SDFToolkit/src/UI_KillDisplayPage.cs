@@ -7,6 +7,7 @@ using UnityEngine.UI;
 public class UI_KillDisplayPage : MonoBehaviour
 {
     private State state;
+    public State CurrentState => state;
 
     [SerializeField]
     private GameUI ui;

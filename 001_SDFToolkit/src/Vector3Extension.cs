@@ -17,6 +17,14 @@ public static class Vector3Extension
         return vx + vy;
     }
 
+    /// <summary>
+    /// The same vector with its z replaced.
+    /// </summary>
+    public static Vector3 WithZ(this Vector3 v, float z)
+    {
+        return new Vector3(v.x, v.y, z);
+    }
+
     public static Vector2 Rotate(this Vector2 v, float angle) 
     {
         var a = angle * Mathf.Deg2Rad;
