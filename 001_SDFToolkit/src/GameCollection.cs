@@ -43,6 +43,11 @@ public class GameCollection
 			SaveToDisk();
 			return;
 		}
+		var lines = File.ReadAllLines(SavePath);
+		for (int i = 1; i < lines.Length; i++)
+		{
+			collectList.AddOnce(System.Enum.Parse<CollectionType>(lines[i]));
+		}
 	}
 
 	private static void Init()
@@ -57,6 +62,7 @@ public class GameCollection
 		{
 			saveList.Add($"{collect.ToString()}");
 		}
+		File.WriteAllLines(SavePath, saveList);
 	}
 
 	/// <summary>

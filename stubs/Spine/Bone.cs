@@ -26,6 +26,11 @@ namespace Spine
         public Bone Parent { get; internal set; }
 
         /// <summary>
+        /// Stand-in only: a bone this one turns to face in skeleton space, or null.
+        /// </summary>
+        internal Bone AimTarget { get; set; }
+
+        /// <summary>
         /// Local position and rotation (degrees), relative to the parent bone.
         /// </summary>
         public float X { get; set; }
@@ -61,11 +66,18 @@ namespace Spine
                 return new[] { la * sx, lb * sx, lc * sy, ld * sy, X * sx, Y * sy };
             }
             float[] p = Parent.World();
+            float wx = p[0] * X + p[1] * Y + p[4], wy = p[2] * X + p[3] * Y + p[5];
+            if (AimTarget != null)
+            {
+                double aim = Math.Atan2(AimTarget.WorldY - wy, AimTarget.WorldX - wx);
+                float cos = (float)Math.Cos(aim), sin = (float)Math.Sin(aim);
+                return new[] { cos, -sin, sin, cos, wx, wy };
+            }
             return new[]
             {
                 p[0] * la + p[1] * lc, p[0] * lb + p[1] * ld,
                 p[2] * la + p[3] * lc, p[2] * lb + p[3] * ld,
-                p[0] * X + p[1] * Y + p[4], p[2] * X + p[3] * Y + p[5]
+                wx, wy
             };
         }
 

@@ -11,7 +11,9 @@ namespace Spine
         private List<Bone> bones;
 
         /// <summary>
-        /// The bones are built on first use from specs "name" or "name:parentName".
+        /// The bones are built on first use from specs "name", "name:parentName",
+        /// "name:parentName@x,y" (local position) and "...>targetName" (the bone turns to face that
+        /// bone, as the skeleton's aim constraint does).
         /// </summary>
         internal Skeleton(Func<string[]> boneSpecs) { this.boneSpecs = boneSpecs; }
 
@@ -39,15 +41,27 @@ namespace Spine
             if (bones != null) return bones;
             bones = new List<Bone>();
             var parents = new List<string>();
+            var targets = new List<string>();
             foreach (var spec in boneSpecs() ?? Array.Empty<string>())
             {
-                string[] parts = spec.Split(':');
-                bones.Add(new Bone(parts[0].Trim(), this));
-                parents.Add(parts.Length > 1 ? parts[1].Trim() : null);
+                string[] aim = spec.Split('>');
+                string[] at = aim[0].Split('@');
+                string[] parts = at[0].Split(':');
+                var bone = new Bone(parts[0].Trim(), this);
+                if (at.Length > 1)
+                {
+                    string[] xy = at[1].Split(',');
+                    bone.X = float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture);
+                    bone.Y = float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture);
+                }
+                bones.Add(bone);
+                parents.Add(parts.Length > 1 && parts[1].Trim() != "" ? parts[1].Trim() : null);
+                targets.Add(aim.Length > 1 ? aim[1].Trim() : null);
             }
             for (int i = 0; i < bones.Count; i++)
             {
                 if (parents[i] != null) bones[i].Parent = FindBone(parents[i]);
+                if (targets[i] != null) bones[i].AimTarget = FindBone(targets[i]);
             }
             return bones;
         }

@@ -90,8 +90,15 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
+        /// <summary>
+        /// Adds the components it requires first, as Unity does.
+        /// </summary>
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(require.type) == null) AddComponent(require.type);
+            }
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
             PlayerLoop.Sync(this);

@@ -1,0 +1,153 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The host's typed commands: key, hold, click, set, hover, unhover, aim, wait, show, quit.
+/// </summary>
+public static class Commands
+{
+    /// <summary>
+    /// Runs one command line and says what it did. Returns the game time the command takes, and
+    /// what to do when that time is over.
+    /// </summary>
+    public static (float seconds, Action then) Execute(string line)
+    {
+        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return (0, null);
+        Console.WriteLine("> " + line.Trim());
+        try
+        {
+            switch (words[0])
+            {
+                case "key":
+                    StandIn.PressKey(Key(words[1]));
+                    return (2 * GameHost.FrameTime, null);
+                case "hold":
+                    var key = Key(words[1]);
+                    StandIn.HoldKey(key);
+                    return (Number(words[2]), () => StandIn.ReleaseKey(key));
+                case "click":
+                    Console.WriteLine(Click(words[1]));
+                    return (GameHost.FrameTime, null);
+                case "set":
+                    Console.WriteLine(SetValue(words[1], words[2]));
+                    return (GameHost.FrameTime, null);
+                case "hover":
+                case "unhover":
+                    var target = StandIn.Find(words[1]);
+                    string result = target == null ? "no object " + words[1]
+                        : words[0] == "hover" ? StandInPointer.Enter(target) : StandInPointer.Exit(target);
+                    Console.WriteLine(result ?? words[0] + " " + words[1]);
+                    return (GameHost.FrameTime, null);
+                case "aim":
+                    var world = new Vector3(Number(words[1]), Number(words[2]), 0);
+                    StandIn.SetMousePosition(Camera.main.WorldToScreenPoint(world));
+                    return (GameHost.FrameTime, null);
+                case "wait":
+                    return (Number(words[1]), null);
+                case "show":
+                    Console.Write(Show());
+                    return (0, null);
+                case "quit":
+                    StandIn.quitRequested = true;
+                    return (0, null);
+                default:
+                    Console.WriteLine("unknown command " + words[0]);
+                    return (0, null);
+            }
+        }
+        catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+        {
+            Console.WriteLine("bad command: " + e.Message);
+            return (0, null);
+        }
+    }
+
+    private static KeyCode Key(string name) { return Enum.Parse<KeyCode>(name, true); }
+
+    private static float Number(string text) { return float.Parse(text, CultureInfo.InvariantCulture); }
+
+    /// <summary>
+    /// Clicks the active Button of that name ("page/button" picks one under that parent); where
+    /// several share a name, the one a click reaches.
+    /// </summary>
+    public static string Click(string name)
+    {
+        var candidates = Named(name).Where(go => go.GetComponent<Button>() != null).ToList();
+        if (candidates.Count == 0) return "no button " + name;
+        string refused = null;
+        foreach (var go in candidates.OrderBy(go => go.activeInHierarchy ? 0 : 1))
+        {
+            string why = StandInPointer.Click(go);
+            if (why == null) return "clicked " + name;
+            refused ??= $"cannot click {name}: {why}";
+        }
+        return refused;
+    }
+
+    public static string SetValue(string name, string value)
+    {
+        var go = Named(name).FirstOrDefault();
+        if (go == null) return "no object " + name;
+        if (go.TryGetComponent<Slider>(out var slider)) slider.value = Number(value);
+        else if (go.TryGetComponent<Toggle>(out var toggle)) toggle.isOn = bool.Parse(value);
+        else if (go.TryGetComponent<TMP_Dropdown>(out var dropdown)) dropdown.value = int.Parse(value);
+        else return name + " is no slider, toggle or dropdown";
+        return $"set {name} {value}";
+    }
+
+    /// <summary>
+    /// Live objects named by the last part of the path whose parents match the earlier parts.
+    /// </summary>
+    private static System.Collections.Generic.IEnumerable<GameObject> Named(string path)
+    {
+        var parts = path.Split('/');
+        return StandIn.AllObjects().Where(go =>
+        {
+            if (go.name != parts[parts.Length - 1]) return false;
+            var t = go.transform.parent;
+            for (int i = parts.Length - 2; i >= 0; i--)
+            {
+                while (t != null && t.gameObject.name != parts[i]) t = t.parent;
+                if (t == null) return false;
+                t = t.parent;
+            }
+            return true;
+        });
+    }
+
+    /// <summary>
+    /// One block: game state, scenes, open pages and their texts, and the player.
+    /// </summary>
+    public static string Show()
+    {
+        var s = new StringBuilder();
+        s.AppendLine($"state: {GameState.current} (previous {GameState.previous})");
+        var scenes = Enumerable.Range(0, SceneManager.sceneCount).Select(i => SceneManager.GetSceneAt(i).name);
+        s.AppendLine($"scenes: {string.Join(", ", scenes)} (active {SceneManager.GetActiveScene().name})");
+        var open = GameUI.Instance == null ? new UIPage[0] : GameUI.Instance.pages.Where(p => p.canvasGroup.alpha > 0).ToArray();
+        s.AppendLine("open pages: " + string.Join(", ", open.Select(p => p.name)));
+        foreach (var page in open)
+        {
+            var texts = page.GetComponentsInChildren<TMP_Text>().Where(t => !string.IsNullOrEmpty(t.text)).Select(t => $"{t.name}=\"{t.text}\"");
+            if (texts.Any()) s.AppendLine($"  {page.name}: {string.Join(" ", texts)}");
+        }
+        var player = Engine.player;
+        if (player != null)
+        {
+            var weapon = player.currentWeapon;
+            string gun = weapon == null ? "none" : $"{weapon.so.name} {weapon.bulletInfo.clip}/{weapon.bulletInfo.reserve}";
+            var p = player.transform.position;
+            s.AppendLine(FormattableString.Invariant(
+                $"player: {player.playerType} hp {player.HP}/{player.MaxHp} energy {player.Energy:0.00} body fluid {Build.Get(player, "bodyFluid"):0.00} medicine {player.inventory.medicineCount} weapon {gun} position ({p.x:0.00}, {p.y:0.00}) facing {player.faceDir} flags {player.actionFlag}"));
+        }
+        return s.ToString();
+    }
+}

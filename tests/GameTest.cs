@@ -1,0 +1,83 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>
+/// A test through the scenes the host builds: the game starts as the host starts it, frames run
+/// with the host's fixed frame time, and input comes as the host's commands.
+/// </summary>
+public abstract class GameTest : TestBase
+{
+    protected string SavePath => Path.Combine(DataPath, "saves", "data.sav");
+
+    protected GameTest()
+    {
+        GameConfig.Load();
+        GameHost.Start(DataPath);
+    }
+
+    /// <summary>
+    /// Runs host commands one after the other, each for the time it takes.
+    /// </summary>
+    protected void Do(params string[] commands)
+    {
+        foreach (var command in commands)
+        {
+            var (seconds, then) = Commands.Execute(command);
+            if (seconds > 0) StandIn.Run(seconds, GameHost.FrameTime);
+            then?.Invoke();
+        }
+    }
+
+    protected static bool RunUntil(Func<bool> condition, float seconds = 10)
+    {
+        return StandIn.RunUntil(condition, seconds, GameHost.FrameTime);
+    }
+
+    protected static string Click(string name)
+    {
+        string result = Commands.Click(name);
+        StandIn.Frame(GameHost.FrameTime);
+        return result;
+    }
+
+    /// <summary>
+    /// Skips the logo and warning with Escape, as a player does, until the menu takes clicks.
+    /// </summary>
+    protected void ToMainMenu()
+    {
+        RunUntil(() => GameState.current != null && GameState.Is(GameState.Logo), 2);
+        while (!GameState.Is(GameState.MainMenu))
+        {
+            Do("key Escape", "wait 0.1");
+        }
+    }
+
+    protected static bool IsLoaded(string scene)
+    {
+        return SceneManager.GetSceneByName(scene).isLoaded;
+    }
+
+    /// <summary>
+    /// From the main menu into the map of the save, new or continued, until play starts.
+    /// </summary>
+    protected void EnterGame(bool newGame)
+    {
+        Click("startBtn");
+        Do("wait 0.3");
+        Click(newGame ? "newGameBtn" : "slotBtn");
+        RunUntil(() => GameState.Is(GameState.GamePlay) && Engine.player != null, 15);
+    }
+
+    protected static T Page<T>() where T : UIPage
+    {
+        return GameUI.Instance.pages.OfType<T>().First();
+    }
+
+    protected static bool IsOpen(UIPage page)
+    {
+        return page.canvasGroup.alpha > 0;
+    }
+}
