@@ -19,6 +19,16 @@ public abstract class GameTest : TestBase
     }
 
     /// <summary>
+    /// No script may have thrown during the test.
+    /// </summary>
+    public override void Dispose()
+    {
+        var errors = StandIn.logs.Where(l => l.StartsWith("Exception")).ToList();
+        base.Dispose();
+        Xunit.Assert.Empty(errors);
+    }
+
+    /// <summary>
     /// Runs host commands one after the other, each for the time it takes.
     /// </summary>
     protected void Do(params string[] commands)
@@ -69,6 +79,22 @@ public abstract class GameTest : TestBase
         Do("wait 0.3");
         Click(newGame ? "newGameBtn" : "slotBtn");
         RunUntil(() => GameState.Is(GameState.GamePlay) && Engine.player != null, 15);
+    }
+
+    /// <summary>
+    /// A save on disk before the game reads it at its first frame: a new game's, changed.
+    /// </summary>
+    protected void WriteSave(System.Action<GameData> change)
+    {
+        var data = GameData.NewStartGameData();
+        change(data);
+        Directory.CreateDirectory(Path.GetDirectoryName(SavePath));
+        File.WriteAllLines(SavePath, data.Serialize());
+    }
+
+    protected GameData ReadSave()
+    {
+        return GameData.Deserialize(SavePath, File.ReadAllLines(SavePath).ToList());
     }
 
     protected static T Page<T>() where T : UIPage
