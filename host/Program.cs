@@ -21,6 +21,7 @@ public static class Program
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--data") dataPath = args[i + 1];
+            if (args[i] == "--example") return Examples.Run(args[i + 1]);
         }
         GameHost.Start(dataPath);
 
