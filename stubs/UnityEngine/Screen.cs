@@ -14,6 +14,8 @@ namespace UnityEngine
             Screen.height = height;
             fullScreen = fullscreen;
         }
+
+        internal static void Reset() { SetResolution(1920, 1080, true); }
     }
 
     public class Display

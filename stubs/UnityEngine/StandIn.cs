@@ -197,6 +197,7 @@ namespace UnityEngine
             Coroutines.Reset();
             context.Clear();
             Input.Reset();
+            Screen.Reset();
             DG.Tweening.TweenRunner.Reset();
             Physics2D.Reset();
             Animator.Reset();
