@@ -13,14 +13,29 @@ using UnityEngine.UI;
 /// </summary>
 public static class Commands
 {
+    private static readonly System.Collections.Generic.List<(KeyCode key, float time)> releases = new System.Collections.Generic.List<(KeyCode, float)>();
+
     /// <summary>
-    /// Runs one command line and says what it did. Returns the game time the command takes, and
-    /// what to do when that time is over.
+    /// Runs one frame, first letting go of held keys whose time is up.
     /// </summary>
-    public static (float seconds, Action then) Execute(string line)
+    public static void Frame()
+    {
+        foreach (var release in releases.Where(r => r.time <= Time.time).ToList())
+        {
+            StandIn.ReleaseKey(release.key);
+            releases.Remove(release);
+        }
+        StandIn.Frame(GameHost.FrameTime);
+    }
+
+    /// <summary>
+    /// Runs one command line and says what it did. Returns the game time the command takes
+    /// before the next one; a held key is let go later on its own.
+    /// </summary>
+    public static float Execute(string line)
     {
         var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0 || words[0].StartsWith("#")) return (0, null);
+        if (words.Length == 0 || words[0].StartsWith("#")) return 0;
         Console.WriteLine("> " + line.Trim());
         try
         {
@@ -28,45 +43,45 @@ public static class Commands
             {
                 case "key":
                     StandIn.PressKey(Key(words[1]));
-                    return (2 * GameHost.FrameTime, null);
+                    return 2 * GameHost.FrameTime;
                 case "hold":
-                    var key = Key(words[1]);
-                    StandIn.HoldKey(key);
-                    return (Number(words[2]), () => StandIn.ReleaseKey(key));
+                    StandIn.HoldKey(Key(words[1]));
+                    releases.Add((Key(words[1]), Time.time + Number(words[2])));
+                    return GameHost.FrameTime;
                 case "click":
                     Console.WriteLine(Click(words[1]));
-                    return (GameHost.FrameTime, null);
+                    return GameHost.FrameTime;
                 case "set":
                     Console.WriteLine(SetValue(words[1], words[2]));
-                    return (GameHost.FrameTime, null);
+                    return GameHost.FrameTime;
                 case "hover":
                 case "unhover":
                     var target = StandIn.Find(words[1]);
                     string result = target == null ? "no object " + words[1]
                         : words[0] == "hover" ? StandInPointer.Enter(target) : StandInPointer.Exit(target);
                     Console.WriteLine(result ?? words[0] + " " + words[1]);
-                    return (GameHost.FrameTime, null);
+                    return GameHost.FrameTime;
                 case "aim":
                     var world = new Vector3(Number(words[1]), Number(words[2]), 0);
                     StandIn.SetMousePosition(Camera.main.WorldToScreenPoint(world));
-                    return (GameHost.FrameTime, null);
+                    return GameHost.FrameTime;
                 case "wait":
-                    return (Number(words[1]), null);
+                    return Number(words[1]);
                 case "show":
                     Console.Write(Show());
-                    return (0, null);
+                    return 0;
                 case "quit":
                     StandIn.quitRequested = true;
-                    return (0, null);
+                    return 0;
                 default:
                     Console.WriteLine("unknown command " + words[0]);
-                    return (0, null);
+                    return 0;
             }
         }
         catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
         {
             Console.WriteLine("bad command: " + e.Message);
-            return (0, null);
+            return 0;
         }
     }
 
@@ -147,6 +162,11 @@ public static class Commands
             var p = player.transform.position;
             s.AppendLine(FormattableString.Invariant(
                 $"player: {player.playerType} hp {player.HP}/{player.MaxHp} energy {player.Energy:0.00} body fluid {Build.Get(player, "bodyFluid"):0.00} medicine {player.inventory.medicineCount} weapon {gun} position ({p.x:0.00}, {p.y:0.00}) facing {player.faceDir} flags {player.actionFlag}"));
+        }
+        foreach (var monster in StandIn.AllObjects().Select(go => go.GetComponent<MonsterBase>()).Where(m => m != null))
+        {
+            var p = monster.transform.position;
+            s.AppendLine(FormattableString.Invariant($"monster {monster.name}: hp {monster.HP}/{monster.so.maxHp} position ({p.x:0.00}, {p.y:0.00}) flags {monster.flags}"));
         }
         return s.ToString();
     }

@@ -17,7 +17,7 @@ public static class EngineScene
         Build.Share(Build.Add<GameState>(root));
         Build.Share(Build.Add<Engine>(root));
         Build.Share(Build.Add<SceneLoader>(root, "sceneGroups", SceneGroups()));
-        Build.Share(Build.Add<Saves>(root, "allItems", Items()));
+        Build.Share(Build.Add<Saves>(root, "allItems", Items(), "worldWeaponTemplate", MapScenes.WeaponTemplate()));
         Build.Share(Build.Add<GameAudio>(root));
         Build.Add<AudioLibrary>(root, "sounds", Build.Sounds(AudioType.OneShot,
             "button", "openInventory", "closeInventory", "itemDisplay", "pcStart", "pcEnd", "zoomIn", "zoomOut"));

@@ -33,16 +33,16 @@ public static class GamePlayScene
         var setting = GameAssets.Get<PlayerSettingSO>("PlayerSetting");
         Build.Share(Build.Add<AudioLibrary>(go, "sounds", Build.Sounds(AudioType.NoOverlaps,
             "killed", "injured", "injection", "heartbeat", "roll", "noBullet", "combat", "switchWeapon", "flashlight",
-            "pickup", "toilet", "eat", "changeCloth", "shower", "jumpDown", "combatStep", "homeStep")));
+            "pickup", "toilet", "eat", "changeCloth", "shower", "jumpUp", "jumpDown", "combatStep", "homeStep")));
         var player = Build.Share(Build.Add<Player>(go, "playerSetting", setting, "hitLayer", Build.Layers("Monster", "Terrain"),
-            "bodyFluidMedicineSO", GameAssets.Get<MedicineSO>("Medicine0")));
+            "bodyFluidMedicineSO", GameAssets.Get<MedicineSO>("Medicine0"), "worldWeaponTemplate", MapScenes.WeaponTemplate()));
         var controller = Build.Share(Build.Add<PlayerController>(go, "setting", setting, "boxCollider", go.GetComponent<BoxCollider2D>(), "faceDir", 1));
         Build.Add<CharacterCollision>(go, "terrainLayer", Build.Layers("Terrain", "Platform"), "horizontalRayCount", 4, "verticalRayCount", 3);
 
         var hitCollider = Build.Obj("hitCollider", go.transform, layer: "Player");
         var hitArea = Build.Obj("hitArea", go.transform, layer: "Effect");
         Build.Set(player,
-            "hitCollider", Build.Add<BoxCollider2D>(hitCollider, "size", new Vector2(0.5f, 1.6f), "offset", new Vector2(0, 0.8f), "isTrigger", true),
+            "hitCollider", Build.Add<BoxCollider2D>(hitCollider, "size", new Vector2(0.5f, 1.8f), "offset", new Vector2(0, 0.9f), "isTrigger", true),
             "hitArea", Build.Add<BoxCollider2D>(hitArea, "size", new Vector2(2.4f, 1.6f), "offset", new Vector2(0, 0.8f), "isTrigger", true));
 
         var combat = Visual(go, "combatVisual", "PlayerCombat",
@@ -86,7 +86,8 @@ public static class GamePlayScene
             Build.Obj("visual", go.transform);
             Build.Add<BoxCollider2D>(go, "size", new Vector2(0.05f, 0.05f));
             Build.Add<Rigidbody2D>(go);
-            return Build.Add<Bullet>(go, "terrainLayer", Build.Layers("Terrain"));
+            var sounds = Build.Add<SyncPositionAudioLibrary>(go, "sounds", Build.Sounds(AudioType.OneShot, "hitGround"));
+            return Build.Add<Bullet>(go, "terrainLayer", Build.Layers("Terrain"), "audioLibrary", sounds);
         });
     }
 }

@@ -1,8 +1,11 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 
 /// <summary>
-/// The two scenes of each map, with blank placeholder art: terrain on the "Terrain" layer and
-/// the objects the game's jobs use.
+/// The two scenes of each map, with blank placeholder art: the first holds the terrain and the
+/// things the player uses, the second the monsters.
 /// </summary>
 public static class MapScenes
 {
@@ -10,21 +13,34 @@ public static class MapScenes
     {
         foreach (var map in new[] { "OriginalLab", "Home", "EnergyStation", "DefensiveBase" })
         {
-            StandIn.RegisterScene(map + "0", Build.Scene(() => Ground(map)));
-            StandIn.RegisterScene(map + "1", Build.Scene(() => { }));
+            StandIn.RegisterScene(map + "0", Build.Scene(() => Level(map)));
+            StandIn.RegisterScene(map + "1", Build.Scene(() => Monsters.Place(map)));
         }
         StandIn.RegisterScene("ExecuteRoom", Build.Scene(() => { }));
     }
 
     /// <summary>
-    /// A floor from x -20 to 60 with its top at y 0, where a new game puts the player, and a wall
-    /// at each end.
+    /// Every map has a floor from x -20 to 60 with its top at y 0, where a new game puts the
+    /// player, and a wall at each end.
     /// </summary>
-    private static void Ground(string map)
+    private static void Level(string map)
     {
-        Terrain(map + "Floor", 20, -0.5f, 80, 1);
-        Terrain(map + "LeftWall", -20.5f, 5, 1, 10);
-        Terrain(map + "RightWall", 60.5f, 5, 1, 10);
+        Terrain(map + "Wall", -20.5f, 5, 1, 10);
+        Terrain(map + "Wall", 60.5f, 5, 1, 10);
+        if (map != "OriginalLab")
+        {
+            Terrain(map + "Floor", 20, -0.5f, 80, 1);
+            return;
+        }
+        // A pit from x 22 to 28, 6 deep: falling in hurts.
+        Terrain("Floor", 1, -0.5f, 42, 1);
+        Terrain("PitFloor", 25, -6.5f, 6, 1);
+        Terrain("Floor", 44, -0.5f, 32, 1);
+        Area("StaticArea", -14, 12, CameraArea.AreaType.Static, 3);
+        Valuable("B1", -4);
+        Weapon("Pistol", 3);
+        Weapon("Kar100k", 5);
+        Trigger<SupplyBox>("supplyBox", 8, TriggerType.SupplyBox, "supplyBoxSound", GameAssets.Get<SoundSO>("SupplyBoxSound"));
     }
 
     public static GameObject Terrain(string name, float x, float y, float width, float height)
@@ -32,5 +48,59 @@ public static class MapScenes
         var go = Build.Obj(name, null, x, y, "Terrain");
         Build.Add<BoxCollider2D>(go, "size", new Vector2(width, height));
         return go;
+    }
+
+    /// <summary>
+    /// A camera area on its layer, width wide and 10 high, standing on the floor at x.
+    /// </summary>
+    public static CameraArea Area(string name, float x, float width, CameraArea.AreaType type, float zoomSize)
+    {
+        var go = Build.Obj(name, null, x, 0, "CameraArea");
+        var coll = Build.Add<BoxCollider2D>(go, "size", new Vector2(width, 10), "offset", new Vector2(0, 5), "isTrigger", true);
+        return Build.Add<CameraArea>(go, "type", type, "coll", coll, "zoomSize", zoomSize);
+    }
+
+    /// <summary>
+    /// A trigger the player stands in and uses with E, 1.5 wide and 2 high, on the floor at x.
+    /// </summary>
+    public static T Trigger<T>(string name, float x, TriggerType type, params object[] fields) where T : WorldTrigger
+    {
+        var go = Build.Obj(name, null, x, 0, "Interactive");
+        Build.Add<BoxCollider2D>(go, "size", new Vector2(1.5f, 2), "offset", new Vector2(0, 1), "isTrigger", true);
+        var trigger = Build.Add<T>(go, "triggerType", type);
+        return Build.Set(trigger, fields);
+    }
+
+    /// <summary>
+    /// A GUID with the same id on every load, as a saved scene keeps it.
+    /// </summary>
+    public static GUID Id(GameObject go)
+    {
+        string key = go.name + go.transform.position;
+        var id = new Guid(MD5.HashData(Encoding.UTF8.GetBytes(key))).ToString();
+        return Build.Add<GUID>(go, "id", id);
+    }
+
+    public static ValuableWorldItem Valuable(string item, float x)
+    {
+        var valuable = Trigger<ValuableWorldItem>(item, x, TriggerType.Item, "valuableSO", GameAssets.Get<ValuableSO>(item));
+        return Build.Set(valuable, "guid", Id(valuable.gameObject));
+    }
+
+    /// <summary>
+    /// A gun lying in the level; without a gun it is the template that dropped guns are made from.
+    /// </summary>
+    public static WorldWeapon Weapon(string gun, float x = 0)
+    {
+        var weapon = Trigger<WorldWeapon>(gun, x, TriggerType.Item, "gun", gun == null ? null : GameAssets.Get<GunSO>(gun));
+        var sprite = Build.Add<SpriteRenderer>(Build.Obj("sprite", weapon.transform, 0, 0.2f));
+        Build.Set(weapon, "spriteRnder", sprite, "boxCollider", weapon.GetComponent<BoxCollider2D>());
+        if (gun != null) Id(weapon.gameObject);
+        return weapon;
+    }
+
+    public static WorldWeapon WeaponTemplate()
+    {
+        return StandIn.MakeAsset(() => Weapon(null));
     }
 }

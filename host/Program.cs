@@ -36,18 +36,14 @@ public static class Program
         var clock = Stopwatch.StartNew();
         long frame = 0;
         float busyUntil = 0;
-        Action then = null;
         while (!StandIn.quitRequested)
         {
             if (Time.time >= busyUntil)
             {
-                then?.Invoke();
-                then = null;
                 if (lines.TryTake(out var line))
                 {
-                    var (seconds, next) = Commands.Execute(line);
+                    float seconds = Commands.Execute(line);
                     busyUntil = Time.time + seconds;
-                    then = next;
                     if (seconds == 0) continue;
                 }
                 else if (lines.IsCompleted)
@@ -55,7 +51,7 @@ public static class Program
                     break;
                 }
             }
-            StandIn.Frame(GameHost.FrameTime);
+            Commands.Frame();
             frame++;
             var ahead = TimeSpan.FromSeconds(frame * GameHost.FrameTime) - clock.Elapsed;
             if (ahead > TimeSpan.Zero) Thread.Sleep(ahead);

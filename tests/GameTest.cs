@@ -35,9 +35,8 @@ public abstract class GameTest : TestBase
     {
         foreach (var command in commands)
         {
-            var (seconds, then) = Commands.Execute(command);
-            if (seconds > 0) StandIn.Run(seconds, GameHost.FrameTime);
-            then?.Invoke();
+            float until = Time.time + Commands.Execute(command);
+            while (Time.time < until - 0.001f) Commands.Frame();
         }
     }
 
