@@ -5,7 +5,7 @@ using UnityEngine;
 
 /// <summary>
 /// The two scenes of each map, with blank placeholder art: the first holds the terrain and the
-/// things the player uses, the second the monsters.
+/// things the player uses (World), the second the monsters (Monsters).
 /// </summary>
 public static class MapScenes
 {
@@ -20,22 +20,23 @@ public static class MapScenes
     }
 
     /// <summary>
-    /// Every map has a floor from x -20 to 60 with its top at y 0, where a new game puts the
+    /// Every map has a floor from x -20 to 200 with its top at y 0, where a new game puts the
     /// player, and a wall at each end.
     /// </summary>
     private static void Level(string map)
     {
         Terrain(map + "Wall", -20.5f, 5, 1, 10);
-        Terrain(map + "Wall", 60.5f, 5, 1, 10);
+        Terrain(map + "Wall", 200.5f, 5, 1, 10);
+        World.Place(map);
         if (map != "OriginalLab")
         {
-            Terrain(map + "Floor", 20, -0.5f, 80, 1);
+            Terrain(map + "Floor", 90, -0.5f, 220, 1);
             return;
         }
         // A pit from x 22 to 28, 6 deep: falling in hurts.
         Terrain("Floor", 1, -0.5f, 42, 1);
         Terrain("PitFloor", 25, -6.5f, 6, 1);
-        Terrain("Floor", 44, -0.5f, 32, 1);
+        Terrain("Floor", 114, -0.5f, 172, 1);
         Area("StaticArea", -14, 12, CameraArea.AreaType.Static, 3);
         Valuable("B1", -4);
         Weapon("Pistol", 3);
