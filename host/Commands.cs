@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text;
@@ -139,7 +140,9 @@ public static class Commands
     }
 
     /// <summary>
-    /// One block: game state, scenes, open pages and their texts, and the player.
+    /// One block: game state, scenes, open pages and their texts, the player, and the world: the
+    /// picture on display, the home skin, machines, NPC stages and places, elevators and the
+    /// execution shown.
     /// </summary>
     public static string Show()
     {
@@ -163,6 +166,16 @@ public static class Commands
             s.AppendLine(FormattableString.Invariant(
                 $"player: {player.playerType} hp {player.HP}/{player.MaxHp} energy {player.Energy:0.00} body fluid {Build.Get(player, "bodyFluid"):0.00} medicine {player.inventory.medicineCount} weapon {gun} position ({p.x:0.00}, {p.y:0.00}) facing {player.faceDir} flags {player.actionFlag}"));
         }
+        var world = StandIn.AllObjects().Select(go => go.GetComponent<Machine>() is Machine m ? $"{m.name} {m.state}"
+            : go.GetComponent<Npc>() is Npc n && go.activeInHierarchy
+                ? FormattableString.Invariant($"{n.name} stage {Npc.ProcessIndexDictionary.GetValueOrDefault(n.NpcType)} at {n.transform.position.x:0.##}{(n.coll.enabled ? "" : " (off)")}")
+            : go.GetComponent<Elevator>() is Elevator e ? $"elevator level {e.currentLevel} {Build.Get(e, "state")}"
+            : go.GetComponent<ExecuteRoomDisplay>() is ExecuteRoomDisplay d && go.activeInHierarchy && GameState.Is(GameState.ExecuteRoom)
+                ? "showing " + d.type : null).Where(w => w != null).ToList();
+        if (player != null && player.playerType == Player.PlayerType.Home) world.Insert(0, "skin " + player.homeSkinType);
+        var display = GameUI.Instance == null ? null : GameUI.Instance.itemDisplayPage;
+        if (open.Contains(display)) world.Insert(0, "picture " + ((Image)Build.Get(display, "iconImage")).sprite?.name);
+        if (world.Count > 0) s.AppendLine("world: " + string.Join(", ", world));
         foreach (var monster in StandIn.AllObjects().Select(go => go.GetComponent<MonsterBase>()).Where(m => m != null))
         {
             var p = monster.transform.position;

@@ -37,7 +37,8 @@ public static class GamePlayScene
         var player = Build.Share(Build.Add<Player>(go, "playerSetting", setting, "hitLayer", Build.Layers("Monster", "Terrain"),
             "bodyFluidMedicineSO", GameAssets.Get<MedicineSO>("Medicine0"), "worldWeaponTemplate", MapScenes.WeaponTemplate()));
         var controller = Build.Share(Build.Add<PlayerController>(go, "setting", setting, "boxCollider", go.GetComponent<BoxCollider2D>(), "faceDir", 1));
-        Build.Add<CharacterCollision>(go, "terrainLayer", Build.Layers("Terrain", "Platform"), "horizontalRayCount", 4, "verticalRayCount", 3);
+        Build.Add<CharacterCollision>(go, "terrainLayer", Build.Layers("Terrain", "Platform"), "horizontalRayCount", 4, "verticalRayCount", 3,
+            "boxCollider", go.GetComponent<BoxCollider2D>());
 
         var hitCollider = Build.Obj("hitCollider", go.transform, layer: "Player");
         var hitArea = Build.Obj("hitArea", go.transform, layer: "Effect");

@@ -33,10 +33,9 @@ public static class MapScenes
             Terrain(map + "Floor", 90, -0.5f, 220, 1);
             return;
         }
-        // A pit from x 22 to 28, 6 deep: falling in hurts.
-        Terrain("Floor", 1, -0.5f, 42, 1);
-        Terrain("PitFloor", 25, -6.5f, 6, 1);
-        Terrain("Floor", 114, -0.5f, 172, 1);
+        // A pit 6 deep at the left end, from x -20 to -16: falling in hurts.
+        Terrain("PitFloor", -18, -6.5f, 4, 1);
+        Terrain("Floor", 92, -0.5f, 216, 1);
         Area("StaticArea", -14, 12, CameraArea.AreaType.Static, 3);
         Valuable("B1", -4);
         Weapon("Pistol", 3);

@@ -62,9 +62,9 @@ public class PlayerTests : GameTest
         Assert.Equal(0, P.transform.position.y, 0.01);
         Assert.Equal(100, P.HP);
 
-        WalkTo(21.5f);
+        WalkTo(-15.5f);
         float hp = P.HP;
-        WalkTo(23);
+        WalkTo(-17);
         RunUntil(() => P.transform.position.y < -5.9f, 5);
         Do("wait 0.3");
         // Six units of fall on a 3 to 8 scale takes 60 of the 100 hp.
@@ -207,6 +207,8 @@ public class PlayerTests : GameTest
         RunUntil(() => GameState.Is(GameState.GamePlay), 15);
         Do("wait 0.2");
         Assert.Single(StandIn.AllObjects(), go => go.GetComponent<WorldWeapon>() != null && go.name.EndsWith("(Clone)"));
+        Saves.Instance.SaveMap();
+        Assert.Single(ReadSave().mapDatas[0].drops);
     }
 
     [Fact]

@@ -270,6 +270,7 @@ public class Elevator : MonoBehaviour, IMapDataSaver {
             case State.Ending:
                 if (TimerArrive()) {
                     nextUpdateTime = 0;
+                    state = State.Idle;
                     if (returnPrevLevel) {
                         // The target is raised one level because the blocked move was downward;
                         // currentLevel was never changed, so that is the level the lift left from.

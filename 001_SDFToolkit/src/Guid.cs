@@ -26,9 +26,10 @@ public class GUID : MonoBehaviour, ISerializationCallbackReceiver
 
     public void SetGuid(string id)
     {
-        // A malformed string throws FormatException. id only catches up at the next
-        // OnBeforeSerialize.
+        // A malformed string throws FormatException. id is set too, so the save entry keyed by it
+        // follows the object.
         guid = new System.Guid(id);
+        this.id = id;
     }
 
     public void OnBeforeSerialize()

@@ -24,7 +24,7 @@ public class MoveToPlayerAndExecuteStrategy : IStrategy
             return Node.Status.Failure;
         }
 
-        if (!monster.flags.Has(MonsterBase.Flags.Execute))
+        if (!monster.flags.Has(MonsterBase.Flags.DoingExecute))
         {
             Vector2 playerPos = player.transform.position;
 

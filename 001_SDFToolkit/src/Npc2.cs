@@ -44,7 +44,7 @@ public class Npc2 : Npc, IMapDataSaver, IDialogger, IEventTrigger
     {
         var player = Engine.player;
         player.Pickup(b3);
-        player.actionFlag.TurnOff(ActionFlag.InInteractiveAnimation);
+        player.QuitInteractiveAnim();
 
 
         foreach (var trigger in allTriggers)

@@ -245,6 +245,7 @@ public class Player : MonoBehaviour, IMapDataSaver
     /// </summary>
     public static int PlayerLayer => LayerMask.GetMask("Player");
     public static int TerrainLayer => LayerMask.GetMask("Terrain");
+
     [SerializeField]
     private BoxCollider2D hitCollider;      //命中碰撞盒
 
@@ -1804,8 +1805,10 @@ public class Player : MonoBehaviour, IMapDataSaver
             }
             else
             {
-                // Changing clothes while wearing the alternate skin swaps back at once and returns
+                // Changing clothes while wearing the alternate skin ends the action at once as
+                // HomeInteractiveFinish does, then swaps back to the normal skin and returns
                 // before the camera lock and facing code run.
+                HomeInteractiveFinish(type);
                 homeSkinType = SkinType.Normal;
                 this.homeSM.Skeleton.SetSkin(this.homeNormalSkinName);
                 print("Set Normal");

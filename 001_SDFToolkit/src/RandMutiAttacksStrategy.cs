@@ -100,6 +100,7 @@ public class RandMutiAttacksStrategy : IStrategy {
                     monster.controller.FinishPounce();
                     Debug.Log("Finish!");
                     monster.SetFaceDir((int) monster.DirToPlayer());
+                    hasStart = false;
                     currentAttack = null;
                     currentPounceAttack = null;
                     return Node.Status.Success;

@@ -69,6 +69,6 @@ public class Terminal : WorldTrigger
 
     private void OnBossFightStart(MonsterBase boss)
     {
-
+        OnBossTrigger(boss);
     }
 }
