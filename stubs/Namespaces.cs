@@ -21,10 +21,6 @@ namespace UnityEngine.Assertions
     /// </summary>
     public static class Assert
     {
-        public static void IsTrue(bool condition)
-        {
-            if (!condition) throw new Exception("Assertion failed");
-        }
     }
 }
 

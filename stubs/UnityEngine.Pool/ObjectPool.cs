@@ -26,8 +26,6 @@ namespace UnityEngine.Pool
             inactive = new Stack<T>(defaultCapacity);
         }
 
-        public int CountInactive { get { return inactive.Count; } }
-
         /// <summary>
         /// The last released item, or a new one; then actionOnGet.
         /// </summary>

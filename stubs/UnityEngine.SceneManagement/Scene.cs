@@ -12,8 +12,6 @@ namespace UnityEngine.SceneManagement
         public int handle { get { return data?.handle ?? 0; } }
 
         public bool IsValid() { return data != null; }
-
-        public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : data.roots.ToArray(); }
     }
 
     public enum LoadSceneMode

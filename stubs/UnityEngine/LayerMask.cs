@@ -20,8 +20,6 @@ namespace UnityEngine
             return -1;
         }
 
-        public static string LayerToName(int layer) { return names[layer] ?? ""; }
-
         public static int GetMask(params string[] layerNames)
         {
             int mask = 0;

@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Coroutines.Start(this, routine); }
 
-        public void StopCoroutine(Coroutine routine) { Coroutines.Stop(routine); }
-
         public void StopAllCoroutines() { Coroutines.StopAll(this); }
     }
 }

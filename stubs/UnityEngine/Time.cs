@@ -7,7 +7,6 @@ namespace UnityEngine
         public static float time { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
-        public static float realtimeSinceStartup { get { return unscaledTime; } }
         public static int frameCount { get; private set; }
 
         internal static void Advance(float dt)
@@ -18,6 +17,5 @@ namespace UnityEngine
             time += dt;
             unscaledTime += dt;
         }
-
     }
 }

@@ -110,8 +110,6 @@ namespace UnityEngine
 
         public Vector3 TransformDirection(Vector3 direction) { return rotation * direction; }
 
-        public Vector3 InverseTransformDirection(Vector3 direction) { return Quaternion.Inverse(rotation) * direction; }
-
         private static float Divide(float a, float b) { return b == 0 ? 0 : a / b; }
 
         /// <summary>
@@ -146,15 +144,6 @@ namespace UnityEngine
                 current = next;
             }
             return current;
-        }
-
-        public bool IsChildOf(Transform other)
-        {
-            for (var t = this; t != null; t = t.parentValue)
-            {
-                if (t == other) return true;
-            }
-            return false;
         }
     }
 }

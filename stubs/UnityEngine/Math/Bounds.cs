@@ -54,16 +54,6 @@ namespace UnityEngine
             m_Center = min + m_Extents;
         }
 
-        /// <summary>Grows the box so that it also contains point.</summary>
-        public void Encapsulate(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            SetMinMax(
-                new Vector3(Math.Min(lo.x, point.x), Math.Min(lo.y, point.y), Math.Min(lo.z, point.z)),
-                new Vector3(Math.Max(hi.x, point.x), Math.Max(hi.y, point.y), Math.Max(hi.z, point.z)));
-        }
-
         /// <summary>Grows the size by amount along every axis (so each side moves out by amount / 2).</summary>
         public void Expand(float amount)
         {
@@ -85,29 +75,6 @@ namespace UnityEngine
             return point.x >= lo.x && point.x <= hi.x
                 && point.y >= lo.y && point.y <= hi.y
                 && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        /// <summary>True when the two boxes overlap or touch.</summary>
-        public bool Intersects(Bounds bounds)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            Vector3 otherLo = bounds.min;
-            Vector3 otherHi = bounds.max;
-            return lo.x <= otherHi.x && hi.x >= otherLo.x
-                && lo.y <= otherHi.y && hi.y >= otherLo.y
-                && lo.z <= otherHi.z && hi.z >= otherLo.z;
-        }
-
-        /// <summary>The point of the box nearest to point (point itself when inside).</summary>
-        public Vector3 ClosestPoint(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return new Vector3(
-                Mathf.Clamp(point.x, lo.x, hi.x),
-                Mathf.Clamp(point.y, lo.y, hi.y),
-                Mathf.Clamp(point.z, lo.z, hi.z));
         }
 
         public override string ToString()

@@ -80,11 +80,6 @@ namespace UnityEngine
             return (float)Math.Atan2(y, x);
         }
 
-        public static float Sqrt(float f)
-        {
-            return (float)Math.Sqrt(f);
-        }
-
         public static float Pow(float f, float p)
         {
             return (float)Math.Pow(f, p);
@@ -93,11 +88,6 @@ namespace UnityEngine
         public static float Log10(float f)
         {
             return (float)Math.Log10(f);
-        }
-
-        public static float Exp(float power)
-        {
-            return (float)Math.Exp(power);
         }
 
         public static float Min(float a, float b)
@@ -154,22 +144,6 @@ namespace UnityEngine
             return Abs(b - a) < Max(0.000001f * Max(Abs(a), Abs(b)), Epsilon * 8f);
         }
 
-        /// <summary>Rounds to the nearest integer; halves go to the even neighbour, as in Unity.</summary>
-        public static float Round(float f)
-        {
-            return (float)Math.Round(f);
-        }
-
-        public static int RoundToInt(float f)
-        {
-            return (int)Math.Round(f);
-        }
-
-        public static int FloorToInt(float f)
-        {
-            return (int)Math.Floor(f);
-        }
-
         public static int CeilToInt(float f)
         {
             return (int)Math.Ceiling(f);
@@ -184,19 +158,6 @@ namespace UnityEngine
         public static float Repeat(float t, float length)
         {
             return Clamp(t - Floor(t / length) * length, 0f, length);
-        }
-
-        public static float PingPong(float t, float length)
-        {
-            t = Repeat(t, length * 2f);
-            return length - Abs(t - length);
-        }
-
-        public static float SmoothStep(float from, float to, float t)
-        {
-            t = Clamp01(t);
-            t = -2f * t * t * t + 3f * t * t;
-            return to * t + from * (1f - t);
         }
 
         /// <summary>Shortest signed difference between two angles in degrees (-180..180].</summary>

@@ -32,12 +32,6 @@ namespace UnityEngine
             set { m_Distance = value; }
         }
 
-        /// <summary>Signed distance from the plane to point (positive on the side the normal points to).</summary>
-        public float GetDistanceToPoint(Vector3 point)
-        {
-            return Vector3.Dot(m_Normal, point) + m_Distance;
-        }
-
         /// <summary>
         /// Intersects ray with the plane. True when it hits in front of the origin, with enter the distance
         /// along the ray. Parallel: false and enter 0. Hit behind the origin: false and enter negative.

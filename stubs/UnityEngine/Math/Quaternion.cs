@@ -120,19 +120,6 @@ namespace UnityEngine
             return new Quaternion(-rotation.x * inv, -rotation.y * inv, -rotation.z * inv, rotation.w * inv);
         }
 
-        /// <summary>Rotation of angle degrees around axis.</summary>
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            float mag = axis.magnitude;
-            if (mag < 1e-6f)
-            {
-                return identity;
-            }
-            double half = angle * Math.PI / 360.0;
-            float s = (float)Math.Sin(half) / mag;
-            return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(half));
-        }
-
         public static Quaternion LookRotation(Vector3 forward)
         {
             return LookRotation(forward, Vector3.up);
@@ -228,17 +215,6 @@ namespace UnityEngine
         public static float Dot(Quaternion a, Quaternion b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-        }
-
-        /// <summary>Angle in degrees between two rotations.</summary>
-        public static float Angle(Quaternion a, Quaternion b)
-        {
-            float dot = Math.Min(Math.Abs(Dot(a, b)), 1f);
-            if (dot > 1f - 0.000001f)
-            {
-                return 0f;
-            }
-            return (float)Math.Acos(dot) * 2f * Mathf.Rad2Deg;
         }
 
         /// <summary>True when the two rotations are (nearly) the same quaternion.</summary>

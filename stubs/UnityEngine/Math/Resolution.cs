@@ -8,8 +8,6 @@ namespace UnityEngine
 
         public int height { get; set; }
 
-        public int refreshRate { get; set; }
-
         public override string ToString()
         {
             return width + " x " + height;

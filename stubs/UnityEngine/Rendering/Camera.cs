@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         private static readonly List<Camera> cameras = new List<Camera>();
 
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
         public float nearClipPlane { get; set; } = 0.3f;
         private float aspectOverride;

@@ -41,8 +41,6 @@ namespace UnityEngine
             block ??= new MaterialPropertyBlock();
             block.CopyFrom(properties);
         }
-
-        public void GetPropertyBlock(MaterialPropertyBlock properties) { properties.CopyFrom(block); }
     }
 
     public class MeshRenderer : Renderer { }
