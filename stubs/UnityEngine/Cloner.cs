@@ -126,7 +126,7 @@ namespace UnityEngine
             {
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsNotSerialized) continue;
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
                     bool standIn = t.Assembly == standInAssembly;
                     if (standIn && (t == typeof(Component) || t == typeof(MonoBehaviour) || t == typeof(Transform) || t == typeof(GameObject))) continue;
                     if (standIn || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) list.Add(f);
@@ -148,7 +148,7 @@ namespace UnityEngine
             if (type.IsPrimitive || type.IsEnum || type.IsInterface || typeof(Delegate).IsAssignableFrom(type)) return false;
             bool system = type.Namespace != null && type.Namespace.StartsWith("System");
             if (system) return type.IsValueType;
-            return type.IsValueType || type.IsSerializable || type.Assembly == standInAssembly;
+            return type.IsValueType || type.IsDefined(typeof(SerializableAttribute), false) || type.Assembly == standInAssembly;
         }
 
         private static object Copy(object value, Dictionary<Object, Object> map, int depth)
