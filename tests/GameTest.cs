@@ -11,6 +11,8 @@ using UnityEngine.SceneManagement;
 public abstract class GameTest : TestBase
 {
     protected string SavePath => Path.Combine(DataPath, "saves", "data.sav");
+    protected static Player P => Engine.player;
+    protected static float X => P.transform.position.x;
 
     protected GameTest()
     {
@@ -62,6 +64,18 @@ public abstract class GameTest : TestBase
         {
             Do("key Escape", "wait 0.1");
         }
+    }
+
+    /// <summary>
+    /// Runs right (or left) until the player's x passes the given one, then stops.
+    /// </summary>
+    protected void WalkTo(float x, float settle = 0.1f)
+    {
+        var key = x > X ? KeyCode.D : KeyCode.A;
+        StandIn.HoldKey(key);
+        RunUntil(() => key == KeyCode.D ? X >= x : X <= x, 30);
+        StandIn.ReleaseKey(key);
+        StandIn.Run(settle, GameHost.FrameTime);
     }
 
     protected static bool IsLoaded(string scene)

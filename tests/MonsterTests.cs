@@ -12,7 +12,6 @@ using Status = Node.Status;
 /// </summary>
 public class MonsterTests : GameTest
 {
-    private static Player P => Engine.player;
 
     private static T Monster<T>(string name = null) where T : MonsterBase
     {

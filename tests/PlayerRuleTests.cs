@@ -78,7 +78,6 @@ public class WeaponRuleTests : TestBase
 
 public class PlayerRuleTests : GameTest
 {
-    private static Player P => Engine.player;
 
     public PlayerRuleTests()
     {

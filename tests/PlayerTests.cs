@@ -9,8 +9,6 @@ using Xunit;
 /// </summary>
 public class PlayerTests : GameTest
 {
-    private static Player P => Engine.player;
-    private static float X => P.transform.position.x;
     private static M1 Monster => StandIn.FindComponent<M1>();
 
     private void Play(float hp = 10)
@@ -18,18 +16,6 @@ public class PlayerTests : GameTest
         if (hp != 10) WriteSave(data => data.mapDatas[0].hp = hp);
         ToMainMenu();
         EnterGame(newGame: hp == 10);
-    }
-
-    /// <summary>
-    /// Runs right (or left) until the player's x passes the given one.
-    /// </summary>
-    private void WalkTo(float x)
-    {
-        var key = x > X ? KeyCode.D : KeyCode.A;
-        StandIn.HoldKey(key);
-        RunUntil(() => key == KeyCode.D ? X >= x : X <= x, 20);
-        StandIn.ReleaseKey(key);
-        Do("wait 0.3");
     }
 
     private static string Text(Component root, string name)
@@ -62,9 +48,9 @@ public class PlayerTests : GameTest
         Assert.Equal(0, P.transform.position.y, 0.01);
         Assert.Equal(100, P.HP);
 
-        WalkTo(-15.5f);
+        WalkTo(-15.5f, 0.3f);
         float hp = P.HP;
-        WalkTo(-17);
+        WalkTo(-17, 0.3f);
         RunUntil(() => P.transform.position.y < -5.9f, 5);
         Do("wait 0.3");
         // Six units of fall on a 3 to 8 scale takes 60 of the 100 hp.
@@ -104,7 +90,7 @@ public class PlayerTests : GameTest
     public void ShootingSpendsAmmoHitsTheMonsterAndReloadsAnEmptyClip()
     {
         Play();
-        WalkTo(8.5f);
+        WalkTo(8.5f, 0.3f);
         Do("aim 13 1", "hold Mouse1 5", "wait 0.4", "key Mouse0", "wait 0.1");
 
         Assert.Equal(11, P.currentWeapon.bulletInfo.clip);
@@ -136,7 +122,7 @@ public class PlayerTests : GameTest
     public void BoltGunPullsItsBoltBeforeTheNextShotAndWeaponsSwitch()
     {
         Play();
-        WalkTo(4.7f);
+        WalkTo(4.7f, 0.3f);
         Do("key E", "wait 0.3", "key Alpha2", "wait 0.6");
         Assert.Equal(GunSO.GunType.Kar100k, P.currentWeapon.so.gunType);
 
@@ -159,7 +145,7 @@ public class PlayerTests : GameTest
     public void MeleeHurtsTheMonsterInReachAndCostsEnergy()
     {
         Play();
-        WalkTo(9);
+        WalkTo(9, 0.3f);
         RunUntil(() => Monster.DstToPlayer() < 1.2f, 10);
         float hp = Monster.HP;
         Do("key Mouse0", "wait 0.5");
@@ -196,7 +182,7 @@ public class PlayerTests : GameTest
     {
         Play();
         var first = P.currentWeapon;
-        WalkTo(3);
+        WalkTo(3, 0.3f);
         Do("key E", "wait 0.3");
         Assert.NotSame(first, P.currentWeapon);
         var dropped = StandIn.AllObjects().Select(go => go.GetComponent<WorldWeapon>()).Single(w => w != null && w.name.EndsWith("(Clone)"));
@@ -217,7 +203,7 @@ public class PlayerTests : GameTest
         Play();
         Do("hold Mouse1 1", "wait 0.4", "key Mouse0", "wait 0.8");
         Assert.Equal(191, P.currentWeapon.bulletInfo.Total());
-        WalkTo(7.5f);
+        WalkTo(7.5f, 0.3f);
         Do("key E", "wait 0.2");
         Assert.Equal(192, P.currentWeapon.bulletInfo.Total());
     }
@@ -226,7 +212,7 @@ public class PlayerTests : GameTest
     public void ValuablePickupGoesToTheInventoryTheDisplayAndTheSave()
     {
         Play();
-        WalkTo(-3.6f);
+        WalkTo(-3.6f, 0.3f);
         Do("key E", "wait 0.3");
 
         Assert.Contains(P.inventory.itemList, v => v.name == "B1");
@@ -239,7 +225,7 @@ public class PlayerTests : GameTest
     public void DeathShowsTheKillCardAndRRestartsFromTheSave()
     {
         Play();
-        WalkTo(10);
+        WalkTo(10, 0.3f);
         RunUntil(() => P.actionFlag.Has(ActionFlag.Dead), 20);
         var gameOver = Page<GameOverPage>();
         Assert.True(IsOpen(gameOver));
@@ -259,7 +245,7 @@ public class PlayerTests : GameTest
     {
         Play();
         var cam = Engine.gameCamera;
-        WalkTo(5);
+        WalkTo(5, 0.3f);
         Do("wait 0.5");
         Assert.Equal(X, cam.transform.position.x, 0.5);
 
@@ -267,7 +253,7 @@ public class PlayerTests : GameTest
         Assert.Equal(1.8f, cam.cam.orthographicSize, 0.05);
         Do("wait 1");
 
-        WalkTo(-12);
+        WalkTo(-12, 0.3f);
         Do("wait 1");
         Assert.Equal(-14, cam.transform.position.x, 0.1);
         Assert.Equal(3, cam.cam.orthographicSize, 0.05);

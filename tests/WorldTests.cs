@@ -10,8 +10,6 @@ using Xunit;
 /// </summary>
 public class WorldTests : GameTest
 {
-    private static Player P => Engine.player;
-    private static float X => P.transform.position.x;
     private static DialogPage Dialog => GameUI.Instance.dialogPage;
     private static bool Talking => Build.Get(Dialog, "dialogger") != null;
 
@@ -33,15 +31,6 @@ public class WorldTests : GameTest
         ToMainMenu();
         EnterGame(newGame: false);
         Do("wait 0.2");
-    }
-
-    private void WalkTo(float x)
-    {
-        var key = x > X ? KeyCode.D : KeyCode.A;
-        StandIn.HoldKey(key);
-        RunUntil(() => key == KeyCode.D ? X >= x : X <= x, 30);
-        StandIn.ReleaseKey(key);
-        Do("wait 0.1");
     }
 
     /// <summary>
