@@ -108,7 +108,7 @@ public static class Commands
         return refused;
     }
 
-    public static string SetValue(string name, string value)
+    private static string SetValue(string name, string value)
     {
         var go = Named(name).FirstOrDefault();
         if (go == null) return "no object " + name;
@@ -144,7 +144,7 @@ public static class Commands
     /// picture on display, the home skin, machines, NPC stages and places, elevators and the
     /// execution shown.
     /// </summary>
-    public static string Show()
+    private static string Show()
     {
         var s = new StringBuilder();
         s.AppendLine($"state: {GameState.current} (previous {GameState.previous})");
