@@ -198,14 +198,17 @@ public class PlayerTests : GameTest
     }
 
     [Fact]
-    public void SupplyBoxRefillsTheAmmo()
+    public void SupplyBoxRefillsTheAmmoEvenAfterAGunPickup()
     {
         Play();
+        WalkTo(3, 0.3f);
+        Do("key E", "wait 0.3");
+        int full = P.currentWeapon.bulletInfo.Total();
         Do("hold Mouse1 1", "wait 0.4", "key Mouse0", "wait 0.8");
-        Assert.Equal(191, P.currentWeapon.bulletInfo.Total());
+        Assert.Equal(full - 1, P.currentWeapon.bulletInfo.Total());
         WalkTo(7.5f, 0.3f);
         Do("key E", "wait 0.2");
-        Assert.Equal(192, P.currentWeapon.bulletInfo.Total());
+        Assert.Equal(full, P.currentWeapon.bulletInfo.Total());
     }
 
     [Fact]
