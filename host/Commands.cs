@@ -50,7 +50,7 @@ public static class Commands
                     releases.Add((Key(words[1]), Time.time + Number(words[2])));
                     return GameHost.FrameTime;
                 case "click":
-                    Console.WriteLine(Click(words[1]));
+                    Console.WriteLine(words.Length > 2 ? Click(words[1], int.Parse(words[2])) : Click(words[1]));
                     return GameHost.FrameTime;
                 case "set":
                     Console.WriteLine(SetValue(words[1], words[2]));
@@ -108,6 +108,17 @@ public static class Commands
         return refused;
     }
 
+    /// <summary>
+    /// Clicks the Nth (from 1) of the Buttons of that name that a click can reach.
+    /// </summary>
+    public static string Click(string name, int nth)
+    {
+        var reachable = Named(name).Where(go => StandInPointer.WhyNot(go) == null).ToList();
+        if (nth < 1 || nth > reachable.Count) return $"no button {name} {nth}: {reachable.Count} can be clicked";
+        StandInPointer.Click(reachable[nth - 1]);
+        return $"clicked {name} {nth}";
+    }
+
     private static string SetValue(string name, string value)
     {
         var go = Named(name).FirstOrDefault();
@@ -141,7 +152,7 @@ public static class Commands
 
     /// <summary>
     /// One block: game state, scenes, open pages and their texts, the player, and the world: the
-    /// picture on display, the home skin, machines, NPC stages and places, elevators and the
+    /// picture on display, the home skin, machines, guns lying, NPC stages and places, elevators and the
     /// execution shown.
     /// </summary>
     private static string Show()
@@ -164,11 +175,14 @@ public static class Commands
             string gun = weapon == null ? "none" : $"{weapon.so.name} {weapon.bulletInfo.clip}/{weapon.bulletInfo.reserve}";
             var p = player.transform.position;
             s.AppendLine(FormattableString.Invariant(
-                $"player: {player.playerType} hp {player.HP}/{player.MaxHp} energy {player.Energy:0.00} body fluid {Build.Get(player, "bodyFluid"):0.00} medicine {player.inventory.medicineCount} weapon {gun} position ({p.x:0.00}, {p.y:0.00}) facing {player.faceDir} flags {player.actionFlag}"));
+                $"player: {player.playerType} hp {player.HP}/{player.MaxHp} energy {player.Energy:0.00} body fluid {Build.Get(player, "bodyFluid"):0.00} medicine {player.inventory.medicineCount} weapon {gun} position ({p.x:0.00}, {p.y:0.00}) facing {player.faceDir} flags {player.actionFlag} flashlight {(FlashlightOn() ? "on" : "off")}"));
         }
+        if (player != null && Build.Get(player, "ui") is PlayerUI ui) s.Append(Hud(ui, open));
         var world = StandIn.AllObjects().Select(go => go.GetComponent<Machine>() is Machine m ? $"{m.name} {m.state}"
             : go.GetComponent<Npc>() is Npc n && go.activeInHierarchy
                 ? FormattableString.Invariant($"{n.name} stage {Npc.ProcessIndexDictionary.GetValueOrDefault(n.NpcType)} at {n.transform.position.x:0.##}{(n.coll.enabled ? "" : " (off)")}")
+            : go.GetComponent<WorldWeapon>() is WorldWeapon g && go.activeInHierarchy && !g.flag.Has(WorldTrigger.Flag.Used)
+                ? FormattableString.Invariant($"gun {((GunSO)Build.Get(g, "gun")).name} at {g.transform.position.x:0.##}")
             : go.GetComponent<Elevator>() is Elevator e ? $"elevator level {e.currentLevel} {Build.Get(e, "state")}"
             : go.GetComponent<ExecuteRoomDisplay>() is ExecuteRoomDisplay d && go.activeInHierarchy && GameState.Is(GameState.ExecuteRoom)
                 ? "showing " + d.type : null).Where(w => w != null).ToList();
@@ -182,5 +196,33 @@ public static class Commands
             s.AppendLine(FormattableString.Invariant($"monster {monster.name}: hp {monster.HP}/{monster.so.maxHp} position ({p.x:0.00}, {p.y:0.00}) flags {monster.flags}"));
         }
         return s.ToString();
+    }
+
+    private static bool FlashlightOn()
+    {
+        var flashlight = StandIn.FindComponent<Flashlight>();
+        return flashlight != null && ((Light)Build.Get(flashlight, "light")).gameObject.activeInHierarchy;
+    }
+
+    /// <summary>
+    /// The HUD line while its state panel shows: the hp sprite, the gauges' percents, the ammo
+    /// and medicine texts, the weapon marks lit, the crosshair and, while open, the boss bar.
+    /// </summary>
+    private static string Hud(PlayerUI ui, UIPage[] open)
+    {
+        if (!((RectTransform)Build.Get(ui, "playerStateInfoTrans")).gameObject.activeInHierarchy) return "";
+        string Percent(object owner, string image) => FormattableString.Invariant(
+            $"{((RawImage)Build.Get(owner, image)).material.GetFloat(PAKeys.shpropPercent) * 100:0}%");
+        string Text(string name) => ((TMP_Text)Build.Get(ui, name)).text;
+        var marks = new[] { "main", "second", "special" }.Where(m => ((CanvasGroup)Build.Get(ui, m + "WeaponGroup")).alpha > 0.5f)
+            .Select(m => m == "second" ? "secondary" : m);
+        var crosshair = StandIn.FindComponent<Crosshair>();
+        string sight = !((Image)Build.Get(crosshair, "defaultImage")).enabled ? "hidden"
+            : ((Image)Build.Get(crosshair, "crosshairImage")).enabled ? "aiming" : "shown";
+        var boss = open.OfType<BossPage>().FirstOrDefault();
+        return $"hud: hp sprite {((Image)Build.Get(ui, "playerHpImage")).sprite?.name}, hp {Percent(ui, "hpImage")}, energy {Percent(ui, "energyImage")}, "
+            + $"body fluid {Percent(ui, "bodyFluidImage")}, clip {Text("clipBulletCountText")}, reserve {Text("leftBulletCountText")}, "
+            + $"medicine {Text("medicineCountText")}, marks {string.Join(" ", marks)}, crosshair {sight}"
+            + (boss == null ? "" : $", boss bar {Percent(boss, "hpBar")}") + Environment.NewLine;
     }
 }

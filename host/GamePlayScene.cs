@@ -59,9 +59,15 @@ public static class GamePlayScene
                 "combatSM", combat, "homeSM", home);
         }
         Build.Set(player, "combatVisualRnder", combat.GetComponent<MeshRenderer>(), "homeVisualRnder", home.GetComponent<MeshRenderer>());
-        Build.Share(Build.Add<PlayerWeaponFX>(Build.Obj("weaponFx", go.transform), "combatSM", combat,
+        var fx = Build.Share(Build.Add<PlayerWeaponFX>(Build.Obj("weaponFx", go.transform), "combatSM", combat,
             "stgBulletPrefab", Casing("stgBullet"), "sgBulletPrefab", Casing("sgBullet"), "pistolBulletPrefab", Casing("pistolBullet")));
-        Build.Share(Build.Add<Flashlight>(Build.Obj("flashlight")));
+        var flashlight = Build.Share(Build.Add<Flashlight>(Build.Obj("flashlight")));
+        // The lights and muzzles start off, as the game's code holds them until it turns them on.
+        Build.Then(() =>
+        {
+            foreach (var light in new[] { "light", "headLight" }) ((Light)Build.Get(flashlight, light)).gameObject.SetActive(false);
+            foreach (var muzzle in new[] { "pistolMuzzle", "stgMuzzle", "sgMuzzle", "mgMuzzle" }) ((GameObject)Build.Get(fx, muzzle)).SetActive(false);
+        });
     }
 
     /// <summary>

@@ -37,7 +37,7 @@ public static class MapScenes
         Terrain("PitFloor", -18, -6.5f, 4, 1);
         Terrain("Floor", 92, -0.5f, 216, 1);
         Area("StaticArea", -14, 12, CameraArea.AreaType.Static, 3);
-        Valuable("B1", -4);
+        Valuable("B5", -4);
         Weapon("Pistol", 3);
         Weapon("Kar100k", 5);
         Trigger<SupplyBox>("supplyBox", 8, TriggerType.SupplyBox, "supplyBoxSound", GameAssets.Get<SoundSO>("SupplyBoxSound"));

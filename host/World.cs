@@ -49,11 +49,11 @@ public static class World
         else if (map == "EnergyStation")
         {
             Npc<NpcRadio>("npcRadio", 4, "NpcRadio", null);
-            var radio = Npc<Npc2Radio>("npc2Radio", 10, "Npc2Radio", null);
+            var radio = Npc<Npc2Radio>("npc2Radio", 24, "Npc2Radio", null);
             Build.Set(radio, "triggerColl", radio.coll);
-            var photo = MapScenes.Valuable("B5", 27.5f);
-            Npc<Npc2>("npc2", 24, "Npc2", "Npc2Anim", "b3", Valuable("B3"), "allTriggers", new WorldTrigger[] { photo });
-            var door = Portal("portal", 36);
+            var photo = MapScenes.Valuable("B5", 47.5f);
+            Npc<Npc2>("npc2", 44, "Npc2", "Npc2Anim", "b3", Valuable("B3"), "allTriggers", new WorldTrigger[] { photo });
+            var door = Portal("portal", 56);
             var roomDoor = Portal("roomPortal", 440);
             Build.Set(door, "other", roomDoor);
             Build.Set(roomDoor, "other", door);
@@ -124,7 +124,7 @@ public static class World
         var root = Build.Obj("elevator", null, x, -0.25f);
         var deck = Build.Obj("platform", root.transform, 0, 0, "Platform");
         var platform = Build.Add<PlatformController>(deck, "boxCollider", Build.Add<BoxCollider2D>(deck, "size", new Vector2(2, 0.5f)),
-            "passengerMask", Build.Layers("Default"), "horizontalRayCount", 3, "verticalRayCount", 3);
+            "passengerMask", Build.Layers("Default"), "horizontalRayCount", 3, "verticalRayCount", 6);
         var areaGo = Build.Obj("elevatorArea", deck.transform, 0, 0, "Interactive");
         var area = Build.Add<ElevatorArea>(areaGo, "boxCollider",
             Build.Add<BoxCollider2D>(areaGo, "size", new Vector2(1.6f, 2), "offset", new Vector2(0, 1.25f), "isTrigger", true));

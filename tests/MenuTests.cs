@@ -156,7 +156,7 @@ public class InventoryTests : GameTest
 {
     public InventoryTests()
     {
-        WriteSave(data => data.playerData.itemDatas.Add(new ItemData(ItemUniqueType.B1, 1)));
+        WriteSave(data => data.playerData.itemDatas.AddRange(new[] { ItemUniqueType.B1, ItemUniqueType.B2, ItemUniqueType.B3 }.Select(t => new ItemData(t, 1))));
         ToMainMenu();
         EnterGame(newGame: false);
     }
@@ -167,12 +167,11 @@ public class InventoryTests : GameTest
         Do("key Tab", "wait 0.3");
         var inventory = Page<InventoryPage>();
         Assert.True(IsOpen(inventory));
-        var icon = inventory.GetComponentsInChildren<UI_ItemIcon>().Single();
+        Assert.Equal(3, inventory.GetComponentsInChildren<UI_ItemIcon>().Length);
 
-        Click(icon.name + "/iconBtn");
-        Do("wait 0.3");
+        Do("click iconBtn 2", "wait 0.3");
         Assert.Equal(InventoryPage.PageState.ItemDisplay, inventory.state);
-        Assert.Equal("Research notes", inventory.inventoryItemDisplay.GetComponentInChildren<TMPro.TMP_Text>().text);
+        Assert.Equal("Lab report", inventory.inventoryItemDisplay.GetComponentInChildren<TMPro.TMP_Text>().text);
 
         Do("key Escape", "wait 0.3", "key Tab", "wait 0.3");
         Assert.False(IsOpen(inventory));

@@ -171,10 +171,12 @@ public class PlayerTests : GameTest
     {
         Play();
         var flashlight = StandIn.FindComponent<Flashlight>();
+        var light = (Light)Build.Get(flashlight, "light");
+        Assert.False(light.gameObject.activeSelf);
         Do("key T", "wait 0.6");
-        Assert.True(flashlight.IsTurnOn());
+        Assert.True(flashlight.IsTurnOn() && light.gameObject.activeSelf);
         Do("key T", "wait 0.3");
-        Assert.False(flashlight.IsTurnOn());
+        Assert.False(flashlight.IsTurnOn() || light.gameObject.activeSelf);
     }
 
     [Fact]
@@ -218,9 +220,9 @@ public class PlayerTests : GameTest
         WalkTo(-3.6f, 0.3f);
         Do("key E", "wait 0.3");
 
-        Assert.Contains(P.inventory.itemList, v => v.name == "B1");
+        Assert.Contains(P.inventory.itemList, v => v.name == "B5");
         Assert.True(IsOpen(Page<ItemDisplayPage>()));
-        Assert.Equal(ItemUniqueType.B1, ReadSave().playerData.itemDatas.Single().uniqueType);
+        Assert.Equal(ItemUniqueType.B5, ReadSave().playerData.itemDatas.Single().uniqueType);
         Assert.Single(Page<InventoryPage>().GetComponentsInChildren<UI_ItemIcon>());
     }
 

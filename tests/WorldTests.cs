@@ -69,10 +69,10 @@ public class WorldTests : GameTest
     [Fact]
     public void Npc2TalksGivesTheTapeOpensThePhotoAndGivesTheHudBack()
     {
-        Play(MapIndex.EnergyStation, 20);
+        Play(MapIndex.EnergyStation, 40);
         var photo = Find<ValuableWorldItem>("B5");
         Assert.True(photo.flag.Has(WorldTrigger.Flag.Disable));
-        WalkTo(22.3f);
+        WalkTo(42.3f);
         Talk();
         Do("wait 2");
 
@@ -106,7 +106,7 @@ public class WorldTests : GameTest
         Assert.True(RunUntil(() => Talking, 3));
         Assert.True(GameState.Is(GameState.GamePlay));
         Assert.True(RunUntil(() => !Talking, 15));
-        WalkTo(9);
+        WalkTo(23);
         Assert.True(RunUntil(() => Talking, 3));
         Assert.True(RunUntil(() => !Talking, 15));
         WalkTo(2);
@@ -165,7 +165,7 @@ public class WorldTests : GameTest
         Assert.True(panels[1].flag.Has(WorldTrigger.Flag.Disable));
         Assert.False(panels[0].flag.Has(WorldTrigger.Flag.Disable | WorldTrigger.Flag.Using));
 
-        WalkTo(80.2f);
+        WalkTo(80.4f);
         Do("key S");
         Assert.True(RunUntil(() => elevator.currentLevel == 0, 10));
         Assert.Equal(0, P.transform.position.y, 0.05);
@@ -177,7 +177,7 @@ public class WorldTests : GameTest
     [Fact]
     public void PortalTakesThePlayerThroughTheBlackScreenAndBack()
     {
-        Play(MapIndex.EnergyStation, 36);
+        Play(MapIndex.EnergyStation, 56);
         var black = Page<BlackScreenPage>();
         Do("key E");
         Assert.True(RunUntil(() => IsOpen(black), 2));
@@ -187,7 +187,7 @@ public class WorldTests : GameTest
         Assert.False(IsOpen(black));
 
         Do("wait 1.6", "key E");
-        Assert.True(RunUntil(() => Math.Abs(X - 36) < 0.01 && GameState.Is(GameState.GamePlay), 5));
+        Assert.True(RunUntil(() => Math.Abs(X - 56) < 0.01 && GameState.Is(GameState.GamePlay), 5));
     }
 
     [Fact]
@@ -316,7 +316,7 @@ public class WorldTests : GameTest
             data.mapDatas[0].mapFlag = MapFlag.BonfireTrigger;
             data.mapDatas[0].drops[Guid.NewGuid().ToString()] = new DropWeaponData { weaponData = Values.sg, position = new Vector2(30, 0) };
             var station = data.mapDatas[2];
-            station.playerPos = new Vector3(27.5f, 0, 0);
+            station.playerPos = new Vector3(47.5f, 0, 0);
             station.npcs[NpcType.Npc2] = 1;
             station.npcs[NpcType.Npc2Radio] = 1;
             station.npcs[NpcType.Npc3Radio] = 1;

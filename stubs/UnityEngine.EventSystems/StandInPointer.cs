@@ -13,21 +13,29 @@ namespace UnityEngine.EventSystems
         /// </summary>
         public static string Click(GameObject go)
         {
-            var button = go != null ? go.GetComponent<Button>() : null;
-            if (button == null) return "no button";
-            if (!go.IsLive || !go.activeInHierarchy) return "inactive";
-            if (!button.enabled || !button.interactable) return "not interactable";
-            string blocked = BlockingGroup(go);
-            if (blocked != null) return blocked;
+            string why = WhyNot(go);
+            if (why != null) return why;
             try
             {
-                button.onClick.Invoke();
+                go.GetComponent<Button>().onClick.Invoke();
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
             }
             return null;
+        }
+
+        /// <summary>
+        /// Why a click on the object would not reach a Button, or null when it would.
+        /// </summary>
+        public static string WhyNot(GameObject go)
+        {
+            var button = go != null ? go.GetComponent<Button>() : null;
+            if (button == null) return "no button";
+            if (!go.IsLive || !go.activeInHierarchy) return "inactive";
+            if (!button.enabled || !button.interactable) return "not interactable";
+            return BlockingGroup(go);
         }
 
         /// <summary>
