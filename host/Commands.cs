@@ -151,9 +151,9 @@ public static class Commands
     }
 
     /// <summary>
-    /// One block: game state, scenes, open pages and their texts, the player, and the world: the
-    /// picture on display, the home skin, machines, guns lying, NPC stages and places, elevators and the
-    /// execution shown.
+    /// One block: game state, scenes, open pages and their texts, the player, the HUD, and the
+    /// world: the picture on display, the home skin, machines, guns lying, NPC stages and places,
+    /// elevators and the execution shown.
     /// </summary>
     private static string Show()
     {
