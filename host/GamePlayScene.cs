@@ -25,6 +25,11 @@ public static class GamePlayScene
             var group = Build.Add<CanvasGroup>(mark);
             Build.Set(playerUI, level + "WeaponMark", mark.transform, (level == "secondary" ? "second" : level) + "WeaponGroup", group);
         }
+        Build.Then(() =>
+        {
+            Build.Set(playerUI.pickupDisplay, "yOffset", 20f);
+            Build.Set(playerUI.messageDisplay, "yOffset", 20f);
+        });
         Build.Share(Build.Add<Crosshair>(Build.Obj("crosshair", hud.transform)));
 
         var go = Build.Obj("Player", layer: "Default", tag: "Player");

@@ -97,6 +97,18 @@ public class MonsterTests : GameTest
     }
 
     [Fact]
+    public void APounceCutShortByTheEndOfItsAttackStateIsFinished()
+    {
+        Play(MapIndex.OriginalLab, 105);
+        var m2 = Monster<M2>();
+        Assert.True(RunUntil(() => m2.controller.moveState == MonsterController.MoveState.Pounce, 20));
+        ((Animator)Build.Get(m2, "animator")).SetTrigger("Idle");
+        Assert.True(RunUntil(() => !m2.flags.Has(Flags.IsAttacking), 0.1f));
+        StandIn.Frame(GameHost.FrameTime);
+        Assert.NotEqual(MonsterController.MoveState.Pounce, m2.controller.moveState);
+    }
+
+    [Fact]
     public void ShotsAndMeleeHurtBodyPartsByTheirMultiplierAndStagger()
     {
         Play(MapIndex.OriginalLab, 124);

@@ -38,6 +38,19 @@ public class WeaponRuleTests : TestBase
     }
 
     [Fact]
+    public void AmmoFromAGunOfTheSameTypeComesOutOfItsReserve()
+    {
+        var so = Gun(12, 180);
+        var gun = new WeaponHandler(so, new BulletInfo(12, 100), false);
+        var other = new WeaponHandler(so, new BulletInfo(12, 20), false);
+
+        gun.GetBulletFromSameTypeGun(other);
+
+        Assert.Equal(new BulletInfo(12, 120), gun.bulletInfo);
+        Assert.Equal(new BulletInfo(12, 0), other.bulletInfo);
+    }
+
+    [Fact]
     public void BoltGunNeedsItsBoltAfterEveryShot()
     {
         var kar = new WeaponHandler(Gun(5, 25, boltGun: true), new BulletInfo(5, 25), false);

@@ -65,7 +65,9 @@ public class PlayerTests : GameTest
         Assert.True(P.actionFlag.Has(ActionFlag.Roll));
         Assert.True(P.IsUndamageable());
         Assert.True(P.Energy < 0.7f);
-        Do("wait 0.5");
+        // A jump pressed early in the roll runs out before the roll ends.
+        Do("key Space");
+        Assert.False(RunUntil(() => P.transform.position.y > 0.1f, 0.5f));
         Assert.False(P.actionFlag.Has(ActionFlag.Roll));
         Assert.Equal(2, X, 0.1);
     }
@@ -217,6 +219,9 @@ public class PlayerTests : GameTest
     public void ValuablePickupGoesToTheInventoryTheDisplayAndTheSave()
     {
         Play();
+        var pickup = StandIn.FindComponent<PlayerUI>().pickupDisplay;
+        var panel = (RectTransform)Build.Get(pickup, "rectTransform");
+        var rest = panel.anchoredPosition;
         WalkTo(-3.6f, 0.3f);
         Do("key E", "wait 0.3");
 
@@ -224,6 +229,14 @@ public class PlayerTests : GameTest
         Assert.True(IsOpen(Page<ItemDisplayPage>()));
         Assert.Equal(ItemUniqueType.B5, ReadSave().playerData.itemDatas.Single().uniqueType);
         Assert.Single(Page<InventoryPage>().GetComponentsInChildren<UI_ItemIcon>());
+
+        // Hidden and shown again once its slide has run, the pickup panel still comes to rest there.
+        Do("wait 1.2", "key E", "wait 2");
+        pickup.gameObject.SetActive(false);
+        pickup.gameObject.SetActive(true);
+        WalkTo(3, 0.3f);
+        Do("key E", "wait 0.5");
+        Assert.Equal(rest, panel.anchoredPosition);
     }
 
     [Fact]

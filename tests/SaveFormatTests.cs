@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -43,6 +44,28 @@ public class SaveFormatTests : TestBase
             Assert.Equal(12, pistol.bulletInfo.clip);
             Assert.Equal(180, pistol.bulletInfo.reserve);
         }
+    }
+
+    [Fact]
+    public void FractionsAreWrittenAndReadBackUnderACommaCulture()
+    {
+        LoadEngineAndSaves();
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+        var data = GameData.NewStartGameData();
+        data.playedTime = 12.5f;
+        data.playerData.exp = 3.25f;
+        var map = data.mapDatas[0];
+        map.hp = 7.5f;
+        map.playerPos = new Vector3(1.5f, -2.25f, 0);
+        map.drops["drop"] = new DropWeaponData { weaponData = Values.sg, position = new Vector2(4.5f, 5.25f) };
+
+        var read = GameData.Deserialize("unused", data.Serialize());
+
+        Assert.Equal(12.5f, read.playedTime);
+        Assert.Equal(3.25f, read.playerData.exp);
+        Assert.Equal(7.5f, read.mapDatas[0].hp);
+        Assert.Equal(map.playerPos, read.mapDatas[0].playerPos);
+        Assert.Equal(new Vector2(4.5f, 5.25f), read.mapDatas[0].drops["drop"].position);
     }
 
     [Fact]

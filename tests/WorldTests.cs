@@ -120,6 +120,23 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void ARadioCallClosedWithQuitTypesNoMore()
+    {
+        Play(MapIndex.EnergyStation, 0);
+        WalkTo(3);
+        Assert.True(RunUntil(() => Talking, 3));
+        Assert.Equal("clicked quitBtn", Click("quitBtn"));
+        Assert.True(RunUntil(() => !Talking, 1));
+
+        var text = (TMPro.TextMeshProUGUI)Build.Get(Dialog, "dialogText");
+        for (var end = DateTime.Now.AddSeconds(2.5); DateTime.Now < end; )
+        {
+            Do("wait 0.05");
+            Assert.Equal("", text.text);
+        }
+    }
+
+    [Fact]
     public void PcShowsItsLogWithAPortraitAndFreesTheTerminal()
     {
         Play(MapIndex.OriginalLab, 66);
@@ -169,9 +186,14 @@ public class WorldTests : GameTest
         Do("key S");
         Assert.True(RunUntil(() => elevator.currentLevel == 0, 10));
         Assert.Equal(0, P.transform.position.y, 0.05);
-        Do("wait 1.2", "key W");
+        Do("key Space", "wait 1.2", "key W");
         Assert.True(RunUntil(() => elevator.currentLevel == 1, 10));
         Assert.Equal(6, P.transform.position.y, 0.05);
+
+        // Off the upper floor's end the player falls 6 onto the floor, which hurts.
+        float hp = P.HP;
+        WalkTo(97, 0.3f);
+        Assert.True(RunUntil(() => P.HP < hp, 3));
     }
 
     [Fact]
@@ -366,6 +388,8 @@ public class WorldRuleTests : TestBase
         Assert.Equal(DialogResult.Continue, tree.Process(0, 4));
         Assert.Equal(DialogResult.Continue, tree.Process(1, 3));
         Assert.Equal(DialogResult.Continue, tree.Process(0, 3, 1));
+        Assert.Equal(DialogResult.Continue, tree.Process(0));
+        Assert.Equal(DialogResult.Continue, tree.Process());
         Assert.Equal(11, runs);
     }
 

@@ -105,7 +105,7 @@ public class CharacterCollision : CollisionBase
             {
 
                 // Ignore some case
-                if (hit.distance == 0 && hit.collider.gameObject.layer == terrainLayer)
+                if (hit.distance == 0 && (1 << hit.collider.gameObject.layer & terrainLayer) != 0)
                     continue;
 
                 // Calc Slope angle
@@ -120,7 +120,7 @@ public class CharacterCollision : CollisionBase
                     if (slopeAngle != collisionInfo.prevSlopeAngle)
                     {
                         focusDistance = hit.distance - skinWidth;
-                        moveAmount.x -= focusDistance;
+                        moveAmount.x -= focusDistance * dirX;
                     }
                     DoClimb(ref moveAmount, slopeAngle);
                     moveAmount.x += focusDistance * dirX;

@@ -116,7 +116,8 @@ public class Crosshair : MonoBehaviour
         if (player.actionFlag.Has(ActionFlag.Aim))
         {
             defaultImage.sprite = aimingCrosshair;
-            crosshairImage.enabled = true;
+            // The aiming image shows only while the crosshair itself is shown.
+            crosshairImage.enabled = defaultImage.enabled;
         }
         else
         {

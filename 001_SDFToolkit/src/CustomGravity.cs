@@ -23,6 +23,7 @@ public class CustomGravity : MonoBehaviour
 	{
 		collision = GetComponent<CharacterCollision>();
 
+		gravity = -18f;
 		switch (scale)
 		{
 			case Scale._05x: gravity *= 0.5f; break;

@@ -169,7 +169,9 @@ public class DialogPage : UIPage
             return;
         }
 
-        while (cursor < dialog.sentences.Length)
+        // A close or a new dialog replaces the dialog, which ends this loop at its next step.
+        var radio = dialog;
+        while (dialog == radio && cursor < dialog.sentences.Length)
         {
             // The cursor advances even when a sentence cannot be read, so failed entries are
             // skipped rather than retried.
@@ -179,17 +181,20 @@ public class DialogPage : UIPage
                 var chars = info.text.ToCharArray();
                 foreach (var c in chars)
                 {
+                    if (dialog != radio) return;
                     dialogText.text += c.ToString();
                     // One character per yielded frame gives a typewriter effect. This async loop
-                    // is not stopped by StopAllCoroutines in ClearAll.
+                    // is not stopped by StopAllCoroutines in ClearAll, so it checks the dialog.
                     await Task.Yield();
                 }
                 await Task.Delay(1500);
+                if (dialog != radio) return;
                 dialogText.text = "";
             }
         }
 
         await Task.Delay(200);
+        if (dialog != radio) return;
 
         Close(-1);
     }

@@ -25,9 +25,9 @@ public class DialogNode
                 node = child;
             }
         }
-        // With an empty path the node calls itself with no arguments; a plain DialogNode then
-        // recurses endlessly, so only a DialogTrigger should be reached this way.
-        return node.Process();
+        // A DialogTrigger at the end of the path runs; a plain DialogNode there, or an empty path,
+        // has nothing to run and continues.
+        return node == this ? DialogResult.Continue : node.Process();
     }
 
     public void AddChild(int index, DialogNode node)

@@ -272,9 +272,9 @@ public class Elevator : MonoBehaviour, IMapDataSaver {
                     nextUpdateTime = 0;
                     state = State.Idle;
                     if (returnPrevLevel) {
-                        // The target is raised one level because the blocked move was downward;
-                        // currentLevel was never changed, so that is the level the lift left from.
-                        targetLevel++;
+                        // The blocked move was downward and currentLevel was never changed, so the
+                        // lift goes back to the level it left from.
+                        targetLevel = currentLevel;
                         state = State.Starting;
 
                         returnPrevLevel = false;

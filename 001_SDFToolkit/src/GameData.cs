@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -85,7 +86,7 @@ public class GameData
         {
             "dataVersion", dataVersion,
             "isDevData", isDevData,
-            "playedTime", playedTime,
+            "playedTime", playedTime.ToString(CultureInfo.InvariantCulture),
             "leaveMap", leaveMapIndex,
             "hasArrivedHome", hasArrivedHome
         });
@@ -132,7 +133,7 @@ public class GameData
         var gameDataInfo = lines[1].Split(',');
         gameData.dataVersion = int.Parse(gameDataInfo[1]);
         gameData.isDevData = bool.Parse(gameDataInfo[3]);
-        gameData.playedTime = float.Parse(gameDataInfo[5]);
+        gameData.playedTime = float.Parse(gameDataInfo[5], CultureInfo.InvariantCulture);
         gameData.leaveMapIndex = Enum.Parse<MapIndex>(gameDataInfo[7]);
         gameData.hasArrivedHome = bool.Parse(gameDataInfo[9]);
 

@@ -13,7 +13,7 @@ public class InventoryItemDisplay : UIPage
     [SerializeField] private Image iconImage;
     [SerializeField] private Button quitBtn;
 
-    private void OnEnable()
+    private void Start()
     {
         quitBtn.onClick.AddListener(() =>
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -100,8 +101,8 @@ public class MapData
             CONFIG_FLAG,
             "mapIndex", mapIndex,
             "mapFlag", (int)mapFlag,
-            "playerStatus", hp, bodyFluid, energy,
-            "playerPos", playerPos.x, playerPos.y, playerPos.z,
+            "playerStatus", hp.ToString(CultureInfo.InvariantCulture), bodyFluid.ToString(CultureInfo.InvariantCulture), energy.ToString(CultureInfo.InvariantCulture),
+            "playerPos", playerPos.x.ToString(CultureInfo.InvariantCulture), playerPos.y.ToString(CultureInfo.InvariantCulture), playerPos.z.ToString(CultureInfo.InvariantCulture),
             "playerWeapon", playerWeaponSlotIndex,
             medicineCount
         });
@@ -164,7 +165,7 @@ public class MapData
                 lines.Add(string.Join(',', new object[]
                 {
                     DROP_WEAPON_FLAG, key,
-                    dropWeapon.position.x, dropWeapon.position.y,
+                    dropWeapon.position.x.ToString(CultureInfo.InvariantCulture), dropWeapon.position.y.ToString(CultureInfo.InvariantCulture),
                     dropWeapon.weaponData.uniqueType.ToString(),
                     dropWeapon.weaponData.bulletInfo.clip, dropWeapon.weaponData.bulletInfo.reserve,
                     dropWeapon.weaponData.needPullBolt
@@ -204,10 +205,10 @@ public class MapData
             {
                 data.mapIndex = Enum.Parse<MapIndex>(info[2]);
                 data.mapFlag = (MapFlag)int.Parse(info[4]);
-                data.hp = float.Parse(info[6]);
-                data.bodyFluid = float.Parse(info[7]);
-                data.energy = float.Parse(info[8]);
-                data.playerPos = new Vector3(float.Parse(info[10]), float.Parse(info[11]), float.Parse(info[12]));
+                data.hp = float.Parse(info[6], CultureInfo.InvariantCulture);
+                data.bodyFluid = float.Parse(info[7], CultureInfo.InvariantCulture);
+                data.energy = float.Parse(info[8], CultureInfo.InvariantCulture);
+                data.playerPos = new Vector3(float.Parse(info[10], CultureInfo.InvariantCulture), float.Parse(info[11], CultureInfo.InvariantCulture), float.Parse(info[12], CultureInfo.InvariantCulture));
                 data.playerWeaponSlotIndex = int.Parse(info[14]);
                 data.medicineCount = int.Parse(info[15]);
             }
@@ -239,8 +240,8 @@ public class MapData
                 WeaponData droppedWeapon = new();
                 string key = info[1];
                 Vector2 position;
-                position.x = float.Parse(info[2]);
-                position.y = float.Parse(info[3]);
+                position.x = float.Parse(info[2], CultureInfo.InvariantCulture);
+                position.y = float.Parse(info[3], CultureInfo.InvariantCulture);
                 droppedWeapon.uniqueType = Enum.Parse<ItemUniqueType>(info[4]);
                 droppedWeapon.bulletInfo.clip = int.Parse(info[5]);
                 droppedWeapon.bulletInfo.reserve = int.Parse(info[6]);

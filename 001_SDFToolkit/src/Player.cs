@@ -799,9 +799,10 @@ public class Player : MonoBehaviour, IMapDataSaver
             if (actionFlag.Has(ActionFlag.AutoMove)) return false;
 
             //子弹为零时，玩家按下开火键，进入换弹
-            if (currentWeapon.bulletInfo.clip == 0 && autoReload)
+            if (currentWeapon.bulletInfo.clip == 0)
             {
-                TryReload(true);
+                if (autoReload)
+                    TryReload(true);
                 return false;
             }
 

@@ -93,7 +93,7 @@ public class PlayerController : MonoBehaviour {
 		// that was underfoot.
 		if(wasGrounded && !collision.collisionInfo.below){
 			awayBelow = prevPos.y;
-			prevUnderTerrain = currUnderTerrain;
+			prevUnderTerrain = Physics2D.OverlapCircle(prevPos, 0.1f, TerrainMask);
 		}
 		currUnderTerrain = Physics2D.OverlapCircle(transform.position, 0.1f, TerrainMask);
 		if(!wasGrounded && collision.collisionInfo.below){
@@ -104,7 +104,7 @@ public class PlayerController : MonoBehaviour {
 				return;
 			}
 
-			float gap = Mathf.Abs(transform.position.y - awayBelow);
+			float gap = awayBelow - transform.position.y;
 			print($"Gap : {gap}");
 			// Damage scales from 0 at min height to full MaxHp at max; with range (3, 8) and a 5.5
 			// drop that is half of MaxHp, and drops under 3 give 0.
@@ -174,9 +174,9 @@ public class PlayerController : MonoBehaviour {
 		}
 		else{
 			jumpCoyoteTimeFrameLeft--;
-			jumpBufferFrameLeft--;
-			rollBufferFrameLeft--;
 		}
+		jumpBufferFrameLeft--;
+		rollBufferFrameLeft--;
 		if(prevInput != input){
 			Events.onPlayerMoveInput?.Invoke(input);
 		}

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 /// <summary>
@@ -30,7 +31,7 @@ public class PlayerData
         List<string> lines = new();
         lines.Add(START_FLAG);
         // The exp line is written as tag,value, and Deserialize switches on the first field.
-        lines.Add(string.Join(',', new object[] { "exp", exp }));
+        lines.Add(string.Join(',', new object[] { "exp", exp.ToString(CultureInfo.InvariantCulture) }));
         foreach (var itemData in itemDatas)
         {
             var i = itemData;
@@ -58,7 +59,7 @@ public class PlayerData
             switch (info[0])
             {
                 case "exp":
-                    data.exp = float.Parse(info[1]);
+                    data.exp = float.Parse(info[1], CultureInfo.InvariantCulture);
                     break;
                 // This literal must match ITEM_FLAG. The PlayerData and MapData item tags share
                 // the text but are parsed by separate methods.

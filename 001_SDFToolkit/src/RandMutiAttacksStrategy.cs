@@ -114,6 +114,12 @@ public class RandMutiAttacksStrategy : IStrategy {
             if (!monster.flags.Has(MonsterBase.Flags.IsAttacking)) {
                 hasStart = false;
                 currentAttack = null;
+                // A pounce cut short by the attack's end is finished here.
+                if (currentPounceAttack != null) {
+                    percent = -1;
+                    monster.controller.FinishPounce();
+                    currentPounceAttack = null;
+                }
 
                 return Node.Status.Success;
             }

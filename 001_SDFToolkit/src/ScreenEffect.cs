@@ -21,6 +21,11 @@ public class ScreenEffect : MonoBehaviour
 		screenMat = new Material(screenShader);
 	}
 
+	private void OnDestroy()
+	{
+		Destroy(screenMat);
+	}
+
 	// Update is called once per frame
 	void Update()
 	{

@@ -35,14 +35,14 @@ public class Trap : Entity
             Events.onPlayerEnterExecute?.Invoke(transform.position + Vector3.up * 1.5f);
         }
 
-        // No break after a hit, so more than one matching collider fires the execute events more
-        // than once in the same frame.
+        // The first matching collider fires the execute events; the others are not checked.
         foreach (var hitCollider in hitColliders)
         {
             //if other body hit trap body
             if (player.CanBeHitBy(hitCollider) == true)
             {
                 EnterExecute();
+                break;
             }
         }
     }

@@ -27,6 +27,12 @@ public class UI_MessageDisplay : MonoBehaviour
         canvasGroup.alpha = 0;
     }
 
+    void OnDisable()
+    {
+        // Back at the resting position, which the next OnEnable reads again.
+        rectTransform.anchoredPosition = endPos;
+    }
+
     public void StartDisplay(string text) 
     {
         messageText.text = text;

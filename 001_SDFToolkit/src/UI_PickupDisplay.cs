@@ -27,6 +27,12 @@ public class UI_PickupDisplay : MonoBehaviour
         canvasGroup.alpha = 0;
     }
 
+    void OnDisable()
+    {
+        // Back at the resting position, which the next OnEnable reads again.
+        rectTransform.anchoredPosition = endPos;
+    }
+
     public void StartDisplay(ItemInfo info) 
     {
         // The localization key is shown as is; nothing here resolves it to translated text.

@@ -79,13 +79,14 @@ public class WeaponHandler
     {
         if (handler.so != so) return;
 
-        // getable is taken from the other handler's reserve only, and nothing is added to this
-        // handler.
+        // getable is taken from the other handler's reserve only and added to this handler's
+        // reserve.
         int sameBulletToGet = (so.bulletInfo.Total()) - bulletInfo.Total();
-        int getable = Mathf.Min(handler.bulletInfo.Total(), sameBulletToGet);
+        int getable = Mathf.Min(handler.bulletInfo.reserve, sameBulletToGet);
         
 
         handler.bulletInfo.reserve -= getable;
+        bulletInfo.reserve += getable;
     }
 
     public bool IsSameType(WeaponHandler handler)
@@ -99,6 +100,7 @@ public class WeaponHandler
         {
             uniqueType = so.uniqueType,
             bulletInfo = bulletInfo,
+            needPullBolt = needPullBolt,
         };
     }
 }
