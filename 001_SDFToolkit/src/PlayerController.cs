@@ -230,8 +230,9 @@ public class PlayerController : MonoBehaviour {
 		rollBufferFrameLeft = 0;
 	}
 	/// <summary>
-	/// Distance covered while braking over accelerationTimeGrounded: u t + ½ a t²; at u 6, t 0.2, a
-	/// 20 that is 1.2 + 0.4 = 1.6.
+	/// Stopping margin over accelerationTimeGrounded: u t + ½ a t². The braking distance u t - ½ a t²
+	/// is 0 at the defaults (u 3, t 0.02, a 300), so the margin, 0.12 there, is what lets the check
+	/// fire before a frame's step carries the player past the target; it stops up to that far short.
 	/// </summary>
 	float DecDst(){
 		float u = Mathf.Abs(velocity.x);
