@@ -30,9 +30,9 @@ public class Bullet : MonoBehaviour
 
         // The launch angle lies between 120 and 150 degrees, up and backward; multiplying by
         // faceDir (expected to be 1 or -1) mirrors it, e.g. -1 gives -120 to -150.
-        float wayOut = Mathf.PI / 3 * 2;
-        float wayIn = Mathf.PI / 6 * 5;
-        float baseAngle = Random.Range(wayOut, wayIn) * faceDir;
+        float minAngle = Mathf.PI / 3 * 2;
+        float maxAngle = Mathf.PI / 6 * 5;
+        float baseAngle = Random.Range(minAngle, maxAngle) * faceDir;
         Vector2 localForce = new(Mathf.Cos(baseAngle), Mathf.Sin(baseAngle));
         // The angle is rotated by the shooter's rotation so casings eject relative to the weapon's
         // orientation.

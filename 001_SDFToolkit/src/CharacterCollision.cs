@@ -114,16 +114,16 @@ public class CharacterCollision : CollisionBase
                 // Only the lowest ray can start a climb; the others only block.
                 if (i == 0 && slopeAngle <= maxSlopeAngle)
                 {
-                    float focusDistance = 0;
+                    float distanceToSlopeStart = 0;
                     // On a new slope, first close the gap up to it, climb with the remainder, then
                     // add the gap back, so the climb starts at the slope's foot.
                     if (slopeAngle != collisionInfo.prevSlopeAngle)
                     {
-                        focusDistance = hit.distance - skinWidth;
-                        moveAmount.x -= focusDistance * dirX;
+                        distanceToSlopeStart = hit.distance - skinWidth;
+                        moveAmount.x -= distanceToSlopeStart * dirX;
                     }
                     DoClimb(ref moveAmount, slopeAngle);
-                    moveAmount.x += focusDistance * dirX;
+                    moveAmount.x += distanceToSlopeStart * dirX;
                 }
 
                 if (!collisionInfo.climbing || slopeAngle > maxSlopeAngle)

@@ -144,9 +144,9 @@ public class DialogPage : UIPage
         // coroutines and audio.
         ClearAll();
 
-        var (sprite, DialogSO) = dialogger.GetDialogContent();
+        var (sprite, dialogSO) = dialogger.GetDialogContent();
         this.dialogger = dialogger;
-        dialog = DialogSO;
+        dialog = dialogSO;
         UpdateBlock(sprite);
 
         if (dialogger.type == IDialogger.DialogType.Radio)

@@ -8,7 +8,7 @@ using UnityEngine;
 /// </summary>
 public class GameCollection
 {
-    public const string GameCollectioName = "GameCollection";
+    public const string GameCollectionName = "GameCollection";
     public const string GameCollectionExtension = ".clc";
 	private static string savePath;
 	private static List<CollectionType> collectList;
@@ -19,7 +19,7 @@ public class GameCollection
 		{
 			if (savePath == null)
 			{
-				savePath = Path.Combine(Application.persistentDataPath, $"{GameCollectioName}{GameCollectionExtension}");
+				savePath = Path.Combine(Application.persistentDataPath, $"{GameCollectionName}{GameCollectionExtension}");
 			}
 			return savePath;
 		}

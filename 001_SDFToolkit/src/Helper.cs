@@ -14,9 +14,9 @@ public static class Helper
 
     public static Vector3 WorldMousePos() {
         var ray = Camera.main.ScreenPointToRay(Input.mousePosition);
-        // The hit result is ignored. If the ray misses, a is 0 and the ray origin comes back.
-        xyPlane.Raycast(ray, out var a);
-        return ray.GetPoint(a);
+        // The hit result is ignored. If the ray misses, distance is 0 and the ray origin comes back.
+        xyPlane.Raycast(ray, out var distance);
+        return ray.GetPoint(distance);
     }
 
     public static Vector3 ScreenToWorldPos(Vector2 screenPos) {

@@ -91,8 +91,8 @@ public class InventoryPage : UIPage
     }
 
     public void GetNewItem(ItemSO itemSO, int count = 1) {
-        UI_ItemIcon a = Instantiate(itemIconTemplatePrefab, itemHolderTrans);
-        a.Init(ui, this, itemSO, count);
+        UI_ItemIcon icon = Instantiate(itemIconTemplatePrefab, itemHolderTrans);
+        icon.Init(ui, this, itemSO, count);
     }
 
     /// <summary>

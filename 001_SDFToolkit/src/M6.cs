@@ -107,7 +107,7 @@ public class AroundPlayerStrategy : IStrategy
         return Node.Status.Running;
     }
 
-    bool dt()
+    bool CanSetTargetPos()
     {
         return nextSetTargetPosTime <= Time.time;
     }

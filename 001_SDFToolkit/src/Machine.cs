@@ -37,8 +37,7 @@ public abstract class Machine : WorldTrigger
     protected void UpdateStateBaseOnDst()
     {
 
-        // Despite its name, dstOK is true when the player is out of range on either axis.
-        bool dstOK = false;
+        bool outOfRange = false;
         if (Engine.player != null)
         {
 
@@ -47,11 +46,11 @@ public abstract class Machine : WorldTrigger
             float maxHorizontalDistance = 8;
 
             float hDistance = Mathf.Abs(playerPos.x - transform.position.x);
-            float VDistance = Mathf.Abs(playerPos.y - transform.position.y);
+            float vDistance = Mathf.Abs(playerPos.y - transform.position.y);
 
             // Range is a box: within 8 horizontally and 5 vertically, for example offset (7, 4)
             // wakes it and (9, 0) does not.
-            dstOK = hDistance > maxHorizontalDistance || VDistance > maxVerticalDistance;
+            outOfRange = hDistance > maxHorizontalDistance || vDistance > maxVerticalDistance;
 
         }
 
@@ -62,7 +61,7 @@ public abstract class Machine : WorldTrigger
 
             case State.Sleep:
 
-                if (!dstOK)
+                if (!outOfRange)
                 {
                     // A frozen machine stays asleep, but a running one can still turn off.
                     if (freezeThisMachine)
@@ -78,7 +77,7 @@ public abstract class Machine : WorldTrigger
 
             case State.Running:
 
-                if (dstOK)
+                if (outOfRange)
                 {
                     animator.SetTrigger(anpropTurnOff);
                     state = State.TurningOff;

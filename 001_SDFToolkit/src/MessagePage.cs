@@ -148,7 +148,7 @@ public class MessagePage : UIPage
             // The cursor moves past a sentence before it is typed, so a missing index ends and
             // closes the dialog.
             cursor += 1;
-            StartCoroutine(dc(dialogInfo));
+            StartCoroutine(TypeSentence(dialogInfo));
         }
         else
         {
@@ -174,7 +174,7 @@ public class MessagePage : UIPage
     }
 
 
-    private IEnumerator dc(DialogInfo dialogInfo)
+    private IEnumerator TypeSentence(DialogInfo dialogInfo)
     {
 
         finished = false;

@@ -168,12 +168,12 @@ public class MonsterController : MonoBehaviour {
             var down = v2 + Vector2.down * 0.5f;
         }
 
-        var playerPos = transform.position;
+        var monsterPos = transform.position;
 
         Gizmos.color = Color.red;
         // The view point sits viewDst ahead of the monster in the direction it faces.
         var monsterViewPoint =
-            (Vector2) (playerPos + Vector3.right * monster.so.viewDst * monster.faceDir);
+            (Vector2) (monsterPos + Vector3.right * monster.so.viewDst * monster.faceDir);
 
         DrawCross(monsterViewPoint);
     }

@@ -16,5 +16,5 @@ public static class NAKeys
     public static int NPC3_LEAVE = Animator.StringToHash("Leave");
     public static int NPC3_AILMENTS = Animator.StringToHash("Ailments");
     public static int NPC3_HELP = Animator.StringToHash("Help");
-    public static int NPC3_IDlE = Animator.StringToHash("Idle");
+    public static int NPC3_IDLE = Animator.StringToHash("Idle");
 }

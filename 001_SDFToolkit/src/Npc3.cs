@@ -186,7 +186,7 @@ public class Npc3 : Npc, IEventTrigger, IDialogger
         {
             case 0:
                 transform.position = npc3_0Position.position;
-                animator.SetTrigger(NAKeys.NPC3_IDlE);
+                animator.SetTrigger(NAKeys.NPC3_IDLE);
                 break;
             case 1:
                 transform.position = npc3_1Position.position;
@@ -194,7 +194,7 @@ public class Npc3 : Npc, IEventTrigger, IDialogger
                 break;
             case 2:
                 transform.position = npc3_2Position.position;
-                animator.SetTrigger(NAKeys.NPC3_IDlE);
+                animator.SetTrigger(NAKeys.NPC3_IDLE);
                 break;
             case 3:
                 SetEnable(false);

@@ -519,19 +519,19 @@ public class Player : MonoBehaviour, IMapDataSaver
                 ui.SetEnable(false);
                 dead = true;
 
-                Sprite fallKillSprite = null;
+                Sprite killCardSprite = null;
                 if (type == DamageType.Fall)
                 {
-                    fallKillSprite = fallKillCard;
+                    killCardSprite = fallKillCard;
                 }
                 else if (type == DamageType.MonsterAttack)
                 {
                     // On monster-attack deaths monsterSO supplies the kill card, so callers must
                     // pass it for that damage type.
-                    fallKillSprite = monsterSO.killCard;
+                    killCardSprite = monsterSO.killCard;
                 }
 
-                var deadInfo = new DeadInfo(type, fallKillSprite);
+                var deadInfo = new DeadInfo(type, killCardSprite);
                 Events.onPlayerDead?.Invoke(deadInfo);      //派发死亡事件
             }
             else                   //受伤逻辑
@@ -821,7 +821,7 @@ public class Player : MonoBehaviour, IMapDataSaver
             return;
 
         //设置视线
-        Line shootingLine = CalcuateShootingLine(-1000);
+        Line shootingLine = CalculateShootingLine(-1000);
 
         //获得当前武器类型
         GunSO so = currentWeapon.so;
@@ -883,7 +883,7 @@ public class Player : MonoBehaviour, IMapDataSaver
                 float angle = GetFirePosAndAngle().angle;
                 angle += -totalAngle * 0.5f;
 
-                Line line = CalcuateShootingLine(angle + i * perAngle);
+                Line line = CalculateShootingLine(angle + i * perAngle);
                 RaycastHit2D hit = line.GetRaycast(hitLayer);
                 if (hit)
                 {
@@ -1891,7 +1891,7 @@ public class Player : MonoBehaviour, IMapDataSaver
 
     #endregion
 
-    private Line CalcuateShootingLine(float startWithAngle = -1000)
+    private Line CalculateShootingLine(float startWithAngle = -1000)
     {
         Line line = new Line();
         var cam = gameCamera.cam;
@@ -1907,8 +1907,8 @@ public class Player : MonoBehaviour, IMapDataSaver
 
         Vector2 aimPoint = (Vector2)crosshair.GetAimPos();
 
-        float gunAngleRag = gunAngle * (Mathf.PI / 180f);
-        Vector2 shootDir = new Vector2(Mathf.Cos(gunAngleRag), Mathf.Sin(gunAngleRag));
+        float gunAngleRad = gunAngle * (Mathf.PI / 180f);
+        Vector2 shootDir = new Vector2(Mathf.Cos(gunAngleRad), Mathf.Sin(gunAngleRad));
         // A shot pointing straight up or down gives an infinite slope.
         float slope = shootDir.y / shootDir.x;
 

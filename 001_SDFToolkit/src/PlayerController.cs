@@ -315,16 +315,15 @@ public class PlayerController : MonoBehaviour {
 			return desiredVelocityX;
 		}
 		float desiredVelocityX = GetDesiredVelocityX();
-		float accelarationTime = 0f;
+		float acceleration = 0f;
 		if(collision.collisionInfo.below){
-			// These config values are rates in units per second squared, despite the variable
-			// name.
-			accelarationTime = (desiredVelocityX == 0) ? moveConfig.groundDec : moveConfig.groundAcc;
+			// These config values are rates in units per second squared.
+			acceleration = (desiredVelocityX == 0) ? moveConfig.groundDec : moveConfig.groundAcc;
 		}
 		else{
-			accelarationTime = (desiredVelocityX == 0) ? moveConfig.airDec : moveConfig.airAcc;
+			acceleration = (desiredVelocityX == 0) ? moveConfig.airDec : moveConfig.airAcc;
 		}
-		float v = Mathf.MoveTowards(velocity.x, desiredVelocityX, accelarationTime * Time.deltaTime);
+		float v = Mathf.MoveTowards(velocity.x, desiredVelocityX, acceleration * Time.deltaTime);
 		// Horizontal change is expressed as acceleration so HandlePerFrameMove applies it together
 		// with gravity.
 		acc = new Vector2((v - velocity.x)/Time.deltaTime, moveConfig.gravity);

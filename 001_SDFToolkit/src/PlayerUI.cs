@@ -209,8 +209,8 @@ public class PlayerUI : MonoBehaviour
     public void UpdateWeaponMarkEnable(Player.Inventory inventory, bool immdiately = false)
     {
         print("Weapon Mark Enable");
-        var specialWeaoonCanvasGroup = specialWeaponMark.GetComponent<CanvasGroup>();
-        specialWeaoonCanvasGroup.alpha = 0;
+        var specialWeaponCanvasGroup = specialWeaponMark.GetComponent<CanvasGroup>();
+        specialWeaponCanvasGroup.alpha = 0;
         var secondaryWeaponCanvasGroup = secondaryWeaponMark.GetComponent<CanvasGroup>();
         secondaryWeaponCanvasGroup.alpha = 0;
         var mainWeaponCanvasGroup = mainWeaponMark.GetComponent<CanvasGroup>();
@@ -229,7 +229,7 @@ public class PlayerUI : MonoBehaviour
                         mainWeaponCanvasGroup.alpha = 1;
                         break;
                     case GunSO.WeaponLevel.Special:
-                        specialWeaoonCanvasGroup.alpha = 1;
+                        specialWeaponCanvasGroup.alpha = 1;
                         break;
                 }
             }

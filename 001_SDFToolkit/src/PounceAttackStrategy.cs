@@ -67,12 +67,12 @@ public class PounceAttackStrategy : IStrategy
             // Exclusive bounds, unlike the inclusive checks in the other strategies.
             bool inRange = distance > attackRange.x && distance < attackRange.y;
 
-            float range = 0.5f;
+            float coolDown = 0.5f;
 
             // Half a second must pass after a finished pounce before another starts.
-            bool coldDownOk = Time.time > lastAttackTime + range;
+            bool coolDownOk = Time.time > lastAttackTime + coolDown;
 
-            if (!inRange || !coldDownOk)
+            if (!inRange || !coolDownOk)
             {
                 return Node.Status.Failure;
             }
@@ -89,13 +89,13 @@ public class PounceAttackStrategy : IStrategy
 
         // Speed comes from the change in curve distance this frame; if the curve goes 0 to 0.5
         // with dst 4 and delta 0.02, speed is 100.
-        float prevPercent = curve.Evaluate(percent) * dst;
+        float prevDst = curve.Evaluate(percent) * dst;
 
         percent += Time.deltaTime / duration;
         percent = Mathf.Clamp01(percent);
 
 
-        float speed = (curve.Evaluate(percent) * dst - prevPercent) / Time.deltaTime;
+        float speed = (curve.Evaluate(percent) * dst - prevDst) / Time.deltaTime;
 
         monster.controller.Velocity.x = speed * monster.faceDir;
 

@@ -143,13 +143,13 @@ public class RandMutiAttacksStrategy : IStrategy {
 
         // The two candidates sit 0.3 beyond the minimum range on each side of the player; the
         // closer one becomes the target.
-        var openPos = playerPos + Vector2.right * (currentAttack.attackRange.x + 0.3f);
-        var closePos = playerPos + Vector2.left * (currentAttack.attackRange.x + 0.3f);
+        var rightPos = playerPos + Vector2.right * (currentAttack.attackRange.x + 0.3f);
+        var leftPos = playerPos + Vector2.left * (currentAttack.attackRange.x + 0.3f);
 
-        var dstOpen = Mathf.Abs(monsterPos.x - openPos.x);
-        var dstClose = Mathf.Abs(monsterPos.x - closePos.x);
+        var dstRight = Mathf.Abs(monsterPos.x - rightPos.x);
+        var dstLeft = Mathf.Abs(monsterPos.x - leftPos.x);
 
-        monster.controller.SetNewTarget(dstOpen < dstClose ? openPos : closePos);
+        monster.controller.SetNewTarget(dstRight < dstLeft ? rightPos : leftPos);
 
         return false;
     }

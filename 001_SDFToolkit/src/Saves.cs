@@ -167,7 +167,7 @@ public class Saves : MonoBehaviour
         WriteActiveGameSaveToDisk();
     }
 
-    public void SaveTriggerBoneFire()
+    public void SaveTriggerBonfire()
     {
         GetCurrentMapData().mapFlag |= MapFlag.BonfireTrigger;
         WriteActiveGameSaveToDisk();
@@ -224,9 +224,9 @@ public class Saves : MonoBehaviour
     {
         if (activeGameData == null) return;
         
-        var gameDataJson = activeGameData.Serialize();
+        var gameDataLines = activeGameData.Serialize();
         var path = Path.Combine(GetGameDataFolderPath(), GameDataName + GameDataExtension);
-        File.WriteAllLines(path,gameDataJson);
+        File.WriteAllLines(path,gameDataLines);
 
         Debug.Log($"Save Game Data At : {path}");
     }

@@ -71,16 +71,16 @@ public class ScreenEffect : MonoBehaviour
 		healPercent = healFactor = 0f;
 	}
 
-	static readonly int shpropHitPercent = Shader.PropertyToID("hitFactor");
-	static readonly int shpropHealPercent = Shader.PropertyToID("healFactor");
+	static readonly int shpropHitFactor = Shader.PropertyToID("hitFactor");
+	static readonly int shpropHealFactor = Shader.PropertyToID("healFactor");
 	/// <summary>
 	/// Unity calls this only on a camera's object; both factors are pushed every frame, including
 	/// zeros.
 	/// </summary>
 	private void OnRenderImage(RenderTexture src, RenderTexture target)
 	{
-		screenMat.SetFloat(shpropHitPercent, hitFactor);
-		screenMat.SetFloat(shpropHealPercent, healFactor);
+		screenMat.SetFloat(shpropHitFactor, hitFactor);
+		screenMat.SetFloat(shpropHealFactor, healFactor);
 		Graphics.Blit(src, target, screenMat);
 	}
 }

@@ -66,7 +66,7 @@ public class TransportMachine_Level : Machine, IMapDataSaver
             state = State.TurningOn;
 
             // Turning the machine on also saves the bonfire trigger.
-            Saves.Instance.SaveTriggerBoneFire();
+            Saves.Instance.SaveTriggerBonfire();
 
         }
     }
