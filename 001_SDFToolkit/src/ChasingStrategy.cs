@@ -37,7 +37,6 @@ public class ChasingStrategy : IStrategy
 
         bool CheckDir(int dir)
         {
-            Vector2 target = player.transform.position;
             // Casts from 1.7 units above the pivot, so the sight line runs at head height.
             Vector2 pos = (Vector2)monster.transform.position + Vector2.up * 1.7f;
 

@@ -77,7 +77,7 @@ public class Crosshair : MonoBehaviour
         if (canvas.renderMode == RenderMode.ScreenSpaceOverlay)
         {
             Vector3 worldPos = canvas.transform.TransformPoint((Vector3)(pos + recoilBuffer));
-            return (Vector3)Helper.ScreenToWorldPos(worldPos);
+            return Helper.ScreenToWorldPos(worldPos);
         }
         else
         {

@@ -232,7 +232,6 @@ public class GameCameraOld : MonoBehaviour
 
 		void CalcTargetAndSizeInLand()
 		{
-			var playerPos = (Vector2)player.transform.position;
 			bool isAiming = player.IsAiming();
 			var forwardPos = CalcPlayerForwardPos();
 			var mousePos = GetClampMousePos();

@@ -54,8 +54,7 @@ public class GunSO : ItemSO
 	/// </summary>
 	public WeaponHandler NewWeaponHandler()
 	{
-		var handler = new WeaponHandler(this, bulletInfo, false);
-		return handler;
+		return new WeaponHandler(this, bulletInfo, false);
 	}
 }
 

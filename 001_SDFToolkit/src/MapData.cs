@@ -110,9 +110,8 @@ public class MapData
 
         if (weaponDatas.Count > 0)
         {
-            foreach (var weaponData in weaponDatas)
+            foreach (var w in weaponDatas)
             {
-                var w = weaponData;
                 lines.Add(string.Join(',', new object[]
                 {
                     WEAPON_FLAG, (int)w.uniqueType, w.bulletInfo.clip, w.bulletInfo.reserve, w.needPullBolt

@@ -1762,8 +1762,6 @@ public class Player : MonoBehaviour, IMapDataSaver
 
         if (actionFlag.Has(ActionFlag.Aim))
         {
-            int dir = playerController.faceDir;  //-1 左 1 右
-
             Vector3 aimPos = crosshair.GetAimPos();
             // The aim target bone is moved to the crosshair, converted into skeleton space.
             Vector3 point = combatSM.GetSkeletonSpacePoint(aimPos);
@@ -1903,10 +1901,6 @@ public class Player : MonoBehaviour, IMapDataSaver
         if (startWithAngle != -1000)
             gunAngle = startWithAngle;
 
-        Vector2 basePoint = aimBaseBone.GetWorldPosition(combatSM.transform);
-
-        Vector2 aimPoint = (Vector2)crosshair.GetAimPos();
-
         float gunAngleRad = gunAngle * (Mathf.PI / 180f);
         Vector2 shootDir = new Vector2(Mathf.Cos(gunAngleRad), Mathf.Sin(gunAngleRad));
         // A shot pointing straight up or down gives an infinite slope.
@@ -1949,7 +1943,7 @@ public class Player : MonoBehaviour, IMapDataSaver
         }
 
         Vector2 offset = new Vector2(xInterceptPoint, yInterceptPoint);
-        Vector2 endPoint = (Vector2)offset + firePoint;
+        Vector2 endPoint = offset + firePoint;
 
         line.start = firePoint;
         line.end = endPoint;

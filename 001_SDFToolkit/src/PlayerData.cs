@@ -32,9 +32,8 @@ public class PlayerData
         lines.Add(START_FLAG);
         // The exp line is written as tag,value, and Deserialize switches on the first field.
         lines.Add(string.Join(',', new object[] { "exp", exp.ToString(CultureInfo.InvariantCulture) }));
-        foreach (var itemData in itemDatas)
+        foreach (var i in itemDatas)
         {
-            var i = itemData;
             // Items are stored as integer type and count, so the order of ItemUniqueType members
             // must not change.
             lines.Add(string.Join(',', new[]

@@ -136,9 +136,7 @@ public class Saves : MonoBehaviour
         
         var lines = File.ReadAllLines(savePath);
         // On a missing file nothing is loaded and activeGameData stays as it was.
-        var gameData = GameData.Deserialize(savePath, lines.ToList());
-        
-        activeGameData = gameData;
+        activeGameData = GameData.Deserialize(savePath, lines.ToList());
         Events.onGameDataLoaded?.Invoke(activeGameData);
     }
 

@@ -140,7 +140,6 @@ public class SceneLoader : MonoBehaviour
     public async Task UnloadScenes(IProgress<float> progress)
     {
         var scenes = new List<string>();
-        var activeScene = SceneManager.GetActiveScene().name;
 
         for (int i = SceneManager.sceneCount - 1; i >= 0; i--)
         {
