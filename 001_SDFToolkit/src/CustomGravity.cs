@@ -13,7 +13,7 @@ public class CustomGravity : MonoBehaviour
 
 	private CharacterCollision collision;
 	private Vector2 velocity;
-	private float gravity = -18f;
+	private float gravity = Values.Gravity;
 	[SerializeField] private Scale scale;
 	
 	/// <summary>
@@ -23,7 +23,7 @@ public class CustomGravity : MonoBehaviour
 	{
 		collision = GetComponent<CharacterCollision>();
 
-		gravity = -18f;
+		gravity = Values.Gravity;
 		switch (scale)
 		{
 			case Scale._05x: gravity *= 0.5f; break;

@@ -37,7 +37,7 @@ public class GameCameraOld : MonoBehaviour
 	[SerializeField] private float playerFaceDirOffset = 0.3f;
 	[SerializeField, Range(0f, 1f)] private float aimPercent = 0.5f;
 	[SerializeField] private Vector2 aimOffsetXY = new Vector2(0.5f, 3f);
-	[SerializeField] private float defaultSize = 2.4f;
+	[SerializeField] private float defaultSize = defaultZoomSize;
 	[SerializeField] private float aimSize = 3.6f;
 	private CameraArea cameraArea;
 	public const float defaultZoomSize = 2.4f;

@@ -189,9 +189,9 @@ public static class GameConfig
     {
         // -1 means no slot has been used yet.
         prevActiveSlot = -1;
-        masterVolume = .8f;
-        sfxVolume = 1;
-        musicVolume = 1;
+        masterVolume = Values.DefaultMasterVolume;
+        sfxVolume = Values.DefaultSfxVolume;
+        musicVolume = Values.DefaultMusicVolume;
         disableExecuteAnimation = false;
         resolutionFlag = ResolutionFlag.DefaultResolution;
         targetFrameRate = TargetFrameRate._120;

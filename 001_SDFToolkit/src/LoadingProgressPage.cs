@@ -30,7 +30,7 @@ public class LoadingProgressPage : UIPage,IProgress<float>
         LoadingMat.SetFloat("_Percent", 0);
         // Always opens in 0.2 seconds with no background and no record, ignoring the arguments
         // passed in.
-        return base.Open(0.2f, null, false, false);
+        return base.Open(Values.pageFadeInTime, null, false, false);
     }
 
     public override DG.Tweening.Tween Close(float time = -1, Action finishCallback = null, bool removeRecord = true)

@@ -11,7 +11,7 @@ public class M4 : MonsterBase {
     /// <summary>
     /// Where the camera looks during the execute, 1.5 units above the monster.
     /// </summary>
-    private Vector2 focusPos => transform.position + Vector3.up * 1.5f;
+    private Vector2 focusPos => transform.position + Vector3.up * GameCameraOld.defaultFocusHeight;
 
     void OnTriggerEnter2D(Collider2D other) {
         // Only objects tagged Player set off the execution.
@@ -21,7 +21,7 @@ public class M4 : MonsterBase {
 
         flags.TurnOn(Flags.DoingExecute);
         animator.SetTrigger(MAKeys.Execute);
-        audioLibrary.Play("execute");
+        audioLibrary.Play(MAKeys.Audio_Execute);
         // The player is reported dead before the execute camera event is raised.
         Events.onPlayerDead?.Invoke(new Player.DeadInfo(DamageType.MonsterAttack, so.killCard));
         Events.onPlayerEnterExecute?.Invoke(focusPos);

@@ -19,7 +19,7 @@ public class Pc : WorldTrigger, IDialogger {
     /// </summary>
     public void OnDialogFinish(bool readAllSentence = true) {
         GameAudio.Instance.Play("pcEnd");
-        UsingFinishCallback(1.5f);
+        UsingFinishCallback(Values.interactiveDelayTime);
     }
 
     public override void Interactive(Player player) {

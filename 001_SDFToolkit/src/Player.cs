@@ -387,8 +387,7 @@ public class Player : MonoBehaviour, IMapDataSaver
     #region 瞄准
 
     /// <summary>
-    /// Animator layer indices: layer 1 holds the weapon pose, layer 2 the aim pose. Several calls
-    /// pass a literal 2 for the aim layer.
+    /// Animator layer indices: layer 1 holds the weapon pose, layer 2 the aim pose.
     /// </summary>
     private const int weaponLayerIndex = 1, aimLayerIndex = 2;
 
@@ -695,7 +694,7 @@ public class Player : MonoBehaviour, IMapDataSaver
         {
             // Aim held through a roll comes back fully raised, without blending.
             SetAimWeight(1, true);
-            combatAnimator.SetLayerWeight(2, 1);
+            combatAnimator.SetLayerWeight(aimLayerIndex, 1);
             combatAnimator.SetFloat(PAKeys.anAimWeight, 1);
         }
 
@@ -774,7 +773,7 @@ public class Player : MonoBehaviour, IMapDataSaver
         //立刻更改Layer权重
         if (actionFlag.Has(ActionFlag.Roll))
         {
-            combatAnimator.SetLayerWeight(2, 0);
+            combatAnimator.SetLayerWeight(aimLayerIndex, 0);
             combatAnimator.SetFloat(PAKeys.anAimWeight, 0);
         }
     }
@@ -976,7 +975,7 @@ public class Player : MonoBehaviour, IMapDataSaver
     public void InjectionFinish()
     {
         actionFlag.TurnOff(ActionFlag.Injection);
-        audioLibrary.Stop("injection", true);
+        audioLibrary.Stop(PAKeys.adInjection, true);
 
         if (actionFlag.Has(ActionFlag.Aim))
         {
@@ -1265,7 +1264,7 @@ public class Player : MonoBehaviour, IMapDataSaver
         HideVisual();
         StopAim();
 
-        gameCamera.LockOnTemporary(machine.transform.position + Vector3.up * 1.5f, HEIGHT);
+        gameCamera.LockOnTemporary(machine.transform.position + Vector3.up * GameCameraOld.defaultFocusHeight, HEIGHT);
         // Faces the player right toward the save machine.
         playerController.FlipTo(1);
 
@@ -1388,7 +1387,7 @@ public class Player : MonoBehaviour, IMapDataSaver
     /// <summary>
     /// Focus point 1.5 units above the feet, which the camera and flashlight lock onto.
     /// </summary>
-    private Vector2 focusPos => transform.position + Vector3.up * 1.5f;
+    private Vector2 focusPos => transform.position + Vector3.up * GameCameraOld.defaultFocusHeight;
     public int faceDir => playerController.FaceDir;
     public float Energy => energy;
     public float HP => hp;
@@ -1699,7 +1698,7 @@ public class Player : MonoBehaviour, IMapDataSaver
             isFastAimAfterSwitchWeapon = false;
 
 
-        combatAnimator.SetLayerWeight(2, aimWeight);
+        combatAnimator.SetLayerWeight(aimLayerIndex, aimWeight);
         combatAnimator.SetFloat(PAKeys.anAimWeight, aimWeight);
     }
 
@@ -1711,7 +1710,7 @@ public class Player : MonoBehaviour, IMapDataSaver
         {
             aimWeight = value;
 
-            combatAnimator.SetLayerWeight(2, value);
+            combatAnimator.SetLayerWeight(aimLayerIndex, value);
             combatAnimator.SetFloat(PAKeys.anAimWeight, value);
         }
     }
@@ -1826,14 +1825,14 @@ public class Player : MonoBehaviour, IMapDataSaver
             // The shower moves the home visual 2.5 along z; HomeInteractiveFinish sets it back to
             // zero.
             this.homeAnimator.transform.localPosition = new Vector3(0, 0, 2.5f);
-            homeAnimator.SetTrigger("Shower");
+            homeAnimator.SetTrigger(PAKeys.anShower);
             audioLibrary.Play("shower");
         }
 
         playerController.FlipTo(1);     //向右开进私人空间
         interactiveTrigger = trigger;
 
-        Vector3 position = transform.position + 1.5f * Vector3.up;
+        Vector3 position = transform.position + GameCameraOld.defaultFocusHeight * Vector3.up;
         this.gameCamera.LockOn(position, 2);
 
         return;
@@ -1853,7 +1852,7 @@ public class Player : MonoBehaviour, IMapDataSaver
             return;
 
         // Gives the trigger a 1.5 s delay after use finishes.
-        interactiveTrigger.UsingFinishCallback(1.5f);
+        interactiveTrigger.UsingFinishCallback(Values.interactiveDelayTime);
         interactiveTrigger = null;
     }
 
@@ -1901,7 +1900,7 @@ public class Player : MonoBehaviour, IMapDataSaver
         if (startWithAngle != -1000)
             gunAngle = startWithAngle;
 
-        float gunAngleRad = gunAngle * (Mathf.PI / 180f);
+        float gunAngleRad = gunAngle * Mathf.Deg2Rad;
         Vector2 shootDir = new Vector2(Mathf.Cos(gunAngleRad), Mathf.Sin(gunAngleRad));
         // A shot pointing straight up or down gives an infinite slope.
         float slope = shootDir.y / shootDir.x;

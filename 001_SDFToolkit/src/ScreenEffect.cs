@@ -33,7 +33,7 @@ public class ScreenEffect : MonoBehaviour
 		{
 			hitPercent += Time.deltaTime / hitTime;
 			hitPercent = Mathf.Clamp01(hitPercent);
-			hitFactor = Mathf.Sin(hitPercent * 3.1415927f);
+			hitFactor = Mathf.Sin(hitPercent * PI);
 
 			// Clamp01 makes exactly 1 reachable, so this equality ends the effect.
 			if (hitPercent == 1f)
@@ -46,7 +46,7 @@ public class ScreenEffect : MonoBehaviour
 		{
 			healPercent += Time.deltaTime / healTime;
 			healPercent = Mathf.Clamp01(healPercent);
-			healFactor = Mathf.Sin(healPercent * 3.1415927f);
+			healFactor = Mathf.Sin(healPercent * PI);
 
 			if (healPercent == 1f)
 			{

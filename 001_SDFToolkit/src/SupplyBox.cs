@@ -32,6 +32,6 @@ public class SupplyBox : WorldTrigger
         soundHandler.Play();
 
         // Delay in seconds before the box can be used again.
-        UsingFinishCallback(1.5f);
+        UsingFinishCallback(Values.interactiveDelayTime);
     }
 }

@@ -14,7 +14,7 @@ public class TransportMachine_Level : Machine, IMapDataSaver
         // A machine already running skips the charge animation when re-enabled.
         if (state == State.Running)
         {
-            animator.SetTrigger("RunningImmdiately");
+            animator.SetTrigger(MAKeys.RunningImmdiately);
         }
     }
 

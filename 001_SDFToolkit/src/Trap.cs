@@ -28,11 +28,11 @@ public class Trap : Entity
 
         void EnterExecute()
         {
-            audioLibrary.Play("execute");
+            audioLibrary.Play(MAKeys.Audio_Execute);
             animator.SetTrigger(MAKeys.Execute);
 
             Events.onPlayerDead?.Invoke(new Player.DeadInfo(DamageType.Trap, killCard));
-            Events.onPlayerEnterExecute?.Invoke(transform.position + Vector3.up * 1.5f);
+            Events.onPlayerEnterExecute?.Invoke(transform.position + Vector3.up * GameCameraOld.defaultFocusHeight);
         }
 
         // The first matching collider fires the execute events; the others are not checked.

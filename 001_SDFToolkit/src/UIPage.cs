@@ -65,7 +65,7 @@ public abstract class UIPage : MonoBehaviour
         }
 
         // Duration scales with the alpha still to cover: default 0.2 s from alpha 0.5 gives 0.1 s.
-        timeLerp = (time == -1 ? 0.2f : time) * (1 - fromA);
+        timeLerp = (time == -1 ? Values.pageFadeInTime : time) * (1 - fromA);
 
         fadingTween = canvasGroup.DOFade(1, timeLerp);
 
@@ -107,7 +107,7 @@ public abstract class UIPage : MonoBehaviour
 
         // Duration scales with the current alpha: default 0.2 s from alpha 1 gives 0.2 s, from 0
         // it is instant.
-        timeLerp = (time == -1 ? 0.2f : time) * fromA;
+        timeLerp = (time == -1 ? Values.pageFadeOutTime : time) * fromA;
 
         fadingTween = canvasGroup.DOFade(0, timeLerp);
 

@@ -47,14 +47,14 @@ public class UI_KillDisplayPage : MonoBehaviour
             //if target is -->1, duration = 2.5
             //else duration = 0.5
 
-            return target > 0.5f ? 2.5f : 0.5f;
+            return target > 0.5f ? Values.textFadeInTime : Values.textFadeOutTime;
         }
 
         skipTextGroup.alpha = Mathf.MoveTowards(skipTextGroup.alpha, skipTarget, Time.deltaTime / GetTime(skipTarget));
         restartTextGroup.alpha = Mathf.MoveTowards(restartTextGroup.alpha, restartTarget, Time.deltaTime / GetTime(restartTarget));
         // Kill card fades over 1.3 s; at half opacity, about 0.65 s, the restart prompt starts
         // fading in.
-        killcardGroup.alpha = Mathf.MoveTowards(killcardGroup.alpha, displayCardTarget, Time.deltaTime / 1.3f);
+        killcardGroup.alpha = Mathf.MoveTowards(killcardGroup.alpha, displayCardTarget, Time.deltaTime / Values.killCardFadeInTime);
 
         if (state == State.DisplayCard && killcardGroup.alpha > 0.5f)
         {

@@ -124,7 +124,7 @@ public abstract class UtilMonster : MonsterBase
         flags.Clear();
         hp = so.maxHp;
         collision.boxCollider.enabled = true;
-        SetFaceDir(-1);
+        SetFaceDir(initFaceDir);
     }
     public override void SetDead(MonsterBodyPart.PartType partType, DamageType damageType, bool explodeFlag)
     {
@@ -239,13 +239,13 @@ public abstract class UtilMonster : MonsterBase
         flags.TurnOn(Flags.DoingExecute);
         animator.SetTrigger(MAKeys.Execute);
 
-        audioLibrary.Play($"execute");
+        audioLibrary.Play(MAKeys.Audio_Execute);
 
         controller.ResetAll();
 
         SetFaceDir(-Player.faceDir);
 
-        Events.onPlayerEnterExecute?.Invoke(transform.position + Vector3.up * 1.5f);
+        Events.onPlayerEnterExecute?.Invoke(transform.position + Vector3.up * GameCameraOld.defaultFocusHeight);
         if ((so.setting & MonsterSetting.IsBoss) != 0)
         {
             Events.onBossFightFinish?.Invoke(this);

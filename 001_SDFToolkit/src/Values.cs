@@ -16,7 +16,7 @@ public static class Values
     /// </summary>
     public static float GetCharSpacingTime(char c) 
     {
-        return 0.04f;
+        return charWaitTime;
     }
 
     public const float interactiveDelayTime = 1.5f;
