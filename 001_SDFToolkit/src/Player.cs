@@ -1314,9 +1314,6 @@ public class Player : MonoBehaviour, IMapDataSaver
         lfgMuzzleBone = combatSM.Skeleton.FindBone(lfgMuzzleBoneName);
 
         bulletFallBone = combatSM.Skeleton.FindBone(bulletFallBoneName);
-        aimBaseBone = combatSM.Skeleton.FindBone(aimBaseBoneName);
-
-        bulletFallBone = combatSM.Skeleton.FindBone(bulletFallBoneName);
         targetBone = combatSM.Skeleton.FindBone(targetBoneName);
         aimBaseBone = combatSM.Skeleton.FindBone(aimBaseBoneName);
 

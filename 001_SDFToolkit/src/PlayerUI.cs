@@ -300,7 +300,7 @@ public class PlayerUI : MonoBehaviour
             Vector2 start = showUp
                 ? new Vector2(rectTransform.anchoredPosition.x, weaponMarkOriginHeight)
                 : new Vector2(rectTransform.anchoredPosition.x, weaponMarkOriginHeight + offset);
-            Vector2 end = showUp ? start + Vector2.up * offset : end = start - Vector2.up * offset;
+            Vector2 end = showUp ? start + Vector2.up * offset : start - Vector2.up * offset;
             float t = 0;
 
             while (t < 1)

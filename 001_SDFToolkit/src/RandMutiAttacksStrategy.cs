@@ -67,8 +67,8 @@ public class RandMutiAttacksStrategy : IStrategy {
             }
 
             if (MoveToBestAttackPos()) {
-                // Both checks are the same call; the attack starts only when the cooldown allows.
-                if (monster.AttackCdOk() && monster.AttackCdOk()) {
+                // The attack starts only when the cooldown allows.
+                if (monster.AttackCdOk()) {
                     monster.SetFaceDir((int) monster.DirToPlayer());
                     hasStart = true;
                     monster.StartAttack(currentAttack, true); //启动状态机
