@@ -10,7 +10,7 @@ using UnityEngine.Localization.Settings;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The project's assets, read from the JSON files under 001_SDFToolkit/Assets: ScriptableObjects
+/// The project's assets, read from the JSON files under SDFToolkit/Assets: ScriptableObjects
 /// by name ({"class": "GunSO", "name": "Pistol", field: value, ...}; a string names another asset,
 /// and names no asset has become blank placeholder sprites and clips), animator controllers
 /// (Animators/NAME.json), the string tables ("strings": {table: {key: [one value per language]}})
